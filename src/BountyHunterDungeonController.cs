@@ -1,0 +1,324 @@
+using UnityEngine;
+using Game.Extension;
+using System.Collections.Generic;
+using Game.Data;
+using Game.Context;
+using Game.Context.Item;
+using Game.Context.Friend;
+using Game.Extension.Utils;
+
+/// <summary>
+/// Dungeon that adds the player's bounty monsters and reward chests, split between area 1 and area
+/// 2.
+/// </summary>
+public class BountyHunterDungeonController : DungeonController
+{
+	private List<Actor> bountyMonsters = new List<Actor>();
+
+	private List<Chest> bountyBoxes = new List<Chest>();
+
+	private BountyMonsterInfo[] bountyMonsterInfos;
+
+	private BountyBoxInfo[] bountyBoxInfos;
+
+	private int bountyMonstersInFirstArea = 0;
+
+	private int bountyBoxesInFirstArea = 0;
+
+	private Dictionary<string, BountyMonsterInfo> actorBountyMap = new Dictionary<string, BountyMonsterInfo>();
+
+	private Dictionary<string, BountyBoxInfo> chestBountyMap = new Dictionary<string, BountyBoxInfo>();
+
+	private ActorDataBase propertySource = null;
+
+	public override void Init()
+	{
+		UserData userData = GlobalMonoSingleton<FriendManager>._Get.userData;
+		List<HeroDataBase> list = new List<HeroDataBase>();
+		for (int i = 0; i < Constant._Max_TeamHerosCount; i++)
+		{
+			HeroDataBase myCharacterDataBySlotIndex = GlobalMonoSingleton<FriendManager>._Get.GetMyCharacterDataBySlotIndex(i + 1);
+			if (myCharacterDataBySlotIndex != null)
+			{
+				list.Add(myCharacterDataBySlotIndex);
+			}
+		}
+		// Strongest hero first, by quality then level; list[0] sets bounty monster stats, so at
+		// least one slot must hold a hero.
+		list.Sort(SortSourceHero);
+		propertySource = list[0];
+		bountyMonsterInfos = userData._BountyHunters.GetBountyMonstersInDungeon(LevelManager._CurrentId);
+		if (bountyMonsterInfos.Length > 0)
+		{
+			// Picks 1 to Length bounty monsters for area 1; the rest go to area 2. With 3
+			// bounties, 500 % 3 + 1 gives 3 in area 1 and none in area 2.
+			bountyMonstersInFirstArea = UnityEngine.Random.Range(1, 1000);
+			bountyMonstersInFirstArea = bountyMonstersInFirstArea % bountyMonsterInfos.Length + 1;
+		}
+		bountyBoxInfos = userData._BountyHunters.GetBountyBoxesInDungeon(LevelManager._CurrentId);
+		if (bountyBoxInfos.Length > 0)
+		{
+			bountyBoxesInFirstArea = UnityEngine.Random.Range(1, 1000);
+			bountyBoxesInFirstArea = bountyBoxesInFirstArea % bountyBoxInfos.Length + 1;
+		}
+		// Bounty arrays and split counts must be set before base Init, which may preload and enter
+		// areas.
+		base.Init();
+	}
+
+	public override void KillEnemy(Actor ac)
+	{
+		if (IsBountyMonster(ac))
+		{
+			string objectID = ac._ObjectId;
+			Vector3 monsterPos = ac._CachedTransform.position;
+			// The drop appears only when the bounty window completes; the id and position are
+			// captured now because the actor is removed right after.
+			InterfaceManager.DispatchEvent("Activate.BountyWindow", HashParameters.Build("hunterType", actorBountyMap[objectID].hunterType, "onComplete", (System.Action)delegate
+			{
+				BountyMissionData rewardData = actorBountyMap[objectID].rewardData;
+				CreateDropItem(monsterPos, ref rewardData);
+			}));
+			base.KillEnemy(ac);
+			bountyMonsters.Remove(ac);
+		}
+		else
+		{
+			base.KillEnemy(ac);
+		}
+	}
+
+	protected override List<string> GetPreloadList()
+	{
+		List<string> preloadList = base.GetPreloadList();
+		if (bountyMonsterInfos != null)
+		{
+			for (int i = 0; i < bountyMonsterInfos.Length; i++)
+			{
+				ActorData actorData = TSingleton<DataManager>._Get.GetActorData(bountyMonsterInfos[i].monsterData.arg2);
+				preloadList.AddRange(TSingleton<DataManager>._Get.GetActorPreloadList(actorData.RolePID));
+			}
+		}
+		if (bountyBoxInfos != null)
+		{
+			// Added whenever the array exists, even if it is empty.
+			preloadList.Add("Chest");
+		}
+		return preloadList;
+	}
+
+	protected override void EnterArea(int areaIndex)
+	{
+		base.EnterArea(areaIndex);
+		AreaInfo areaInfo = GetAreaInfo(areaIndex);
+		if (areaInfo == null)
+		{
+			return;
+		}
+		MonsterData monsterData = areaInfo.monsterData;
+		// Bounty group ids start after the highest group id in the area so they don't join an
+		// existing group; none are created if the area has no monster groups.
+		int num = 0;
+		if (monsterData.Num > 0)
+		{
+			for (int i = 0; i < monsterData.groupData.Count; i++)
+			{
+				num = Mathf.Max(num, monsterData.groupData[i].Group);
+			}
+			num++;
+		}
+		if (areaIndex == 1)
+		{
+			for (int j = 0; j < bountyMonstersInFirstArea; j++)
+			{
+				CreateBountyMonster(j, num + j, areaInfo);
+			}
+			for (int k = 0; k < bountyBoxesInFirstArea; k++)
+			{
+				CreateBountyBox(k, num + k, areaInfo);
+			}
+		}
+		else if (areaIndex == 2)
+		{
+			// Area 2 gets the bounties not used in area 1, so each is created once across both
+			// areas.
+			for (int l = bountyMonstersInFirstArea; l < bountyMonsterInfos.Length; l++)
+			{
+				CreateBountyMonster(l, num + l, areaInfo);
+			}
+			for (int m = bountyBoxesInFirstArea; m < bountyBoxInfos.Length; m++)
+			{
+				CreateBountyBox(m, num + m, areaInfo);
+			}
+		}
+	}
+
+	private bool IsBountyMonster(Actor actor)
+	{
+		return bountyMonsters.Contains(actor);
+	}
+
+	private bool IsBountyBox(Chest chest)
+	{
+		return bountyBoxes.Contains(chest);
+	}
+
+	private void CreateDropItem(Vector3 pos, ref BountyMissionData rewardData)
+	{
+		// Reward types not listed below leave atlas, sprite and name empty.
+		string empty = string.Empty;
+		string empty2 = string.Empty;
+		string empty3 = string.Empty;
+		switch (rewardData.rewardType)
+		{
+		case MISSION_REWARD.EQUIPMENT:
+		{
+			EquipData equipData4 = TSingleton<DataManager>._Get.GetEquipData(rewardData.param1);
+			empty = equipData4.atlasName;
+			empty2 = equipData4.spriteName;
+			empty3 = equipData4.name;
+			break;
+		}
+		case MISSION_REWARD.EQUIP_FRAG:
+		{
+			EquipData equipData3 = TSingleton<DataManager>._Get.GetEquipData(rewardData.param2);
+			empty = equipData3.atlasName;
+			empty2 = equipData3.spriteName;
+			empty3 = string.Format(Localization.Localize("UI_BOUNTY_EQUIP_FRAG"), equipData3.name, rewardData.param1);
+			break;
+		}
+		case MISSION_REWARD.HERO_FRAG:
+		{
+			ActorData actorData2 = TSingleton<DataManager>._Get.GetActorData(rewardData.param2);
+			empty = actorData2.RoleUIAtlas;
+			empty2 = actorData2.RoleUISprite;
+			empty3 = string.Format(Localization.Localize("UI_BOUNTY_HERO_FRAG"), actorData2.RoleName, rewardData.param1);
+			break;
+		}
+		case MISSION_REWARD.HERO:
+		{
+			ActorData actorData = TSingleton<DataManager>._Get.GetActorData(rewardData.param1);
+			empty = actorData.RoleUIAtlas;
+			empty2 = actorData.RoleUISprite;
+			empty3 = actorData.RoleName;
+			break;
+		}
+		}
+		CreateUIDropItem<BounceDrop>(pos + Vector3.up * 2f, empty, empty2, empty3);
+	}
+
+	public override bool IsAllEnemyClear()
+	{
+		// The stage is cleared only after all bounty monsters and chests are gone too.
+		return base.IsAllEnemyClear() && bountyBoxes.Count == 0 && 0 == bountyMonsters.Count;
+	}
+
+	/// <summary>
+	/// onComplete runs after the reward window for a bounty chest, or at once for any other chest.
+	/// </summary>
+	public void KillChest(Chest chest, System.Action onComplete)
+	{
+		if (bountyBoxes.Contains(chest))
+		{
+			string objectID = chest._ObjectId;
+			Vector3 chestPos = chest._CachedTransform.position;
+			InterfaceManager.DispatchEvent("Activate.BountyWindow", HashParameters.Build("hunterType", chestBountyMap[objectID].hunterType, "onComplete", (System.Action)delegate
+			{
+				BountyMissionData rewardData = chestBountyMap[objectID].rewardData;
+				CreateDropItem(chestPos, ref rewardData);
+				GeneralUtils.Invoke(ref onComplete);
+			}));
+			bountyBoxes.Remove(chest);
+		}
+		else
+		{
+			GeneralUtils.Invoke(ref onComplete);
+		}
+	}
+
+	private void CreateBountyBox(int index, int groupIndex, AreaInfo info)
+	{
+		MonsterData monsterData = info.monsterData;
+		// Nothing is spawned in an area with no monster groups, so that bounty is skipped.
+		if (0 < monsterData.Num)
+		{
+			GroupData groupData = monsterData.groupData[UnityEngine.Random.Range(0, monsterData.groupData.Count)];
+			Vector3 position = info.areaRoot.transform.position;
+			Vector3 position2 = new Vector3(groupData.X, 0f, groupData.Z) + position;
+			UnityUtils.SampleTerrainPosition(ref position2, Constant._NavLayerBit_Walkable, 10f);
+			Chest chest = TSingleton<ObjectManager>._Get.CreateChest(1, position2, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
+			UnityUtils.ChangeLayer(chest._CachedGameObject, Constant._LayerBit_Enemy);
+			chest._CachedGameObject.tag = Constant._Tag_Chest;
+			chest._CachedTransform.parent = enemyRootNode;
+			chest.Init(TSingleton<DataManager>._Get.GetChestData(1));
+			// Ids come from the live count; a chest opened before another is made can lead to a
+			// repeat id and Add throws.
+			chest.SetObjectID("Chest" + bountyBoxes.Count);
+			chestBountyMap.Add(chest._ObjectId, bountyBoxInfos[index]);
+			bountyBoxes.Add(chest);
+		}
+	}
+
+	private void CreateBountyMonster(int index, int groupIndex, AreaInfo info)
+	{
+		MonsterData monsterData = info.monsterData;
+		if (0 < monsterData.Num)
+		{
+			GroupData groupData = monsterData.groupData[UnityEngine.Random.Range(0, monsterData.groupData.Count)];
+			Vector3 position = info.areaRoot.transform.position;
+			Vector3 position2 = new Vector3(groupData.X, 0f, groupData.Z) + position;
+			MonsterDataBase monsterDataBase = new MonsterDataBase();
+			monsterDataBase._ID = bountyMonsterInfos[index].monsterData.arg2;
+			Actor actor = CreateActor(monsterDataBase._ID, position2, Quaternion.identity, enemyRootNode, Constant._Tag_Monster, Constant._LayerBit_Enemy);
+			PropertyComponent component = UnityUtils.AddComponent<PropertyComponent>(actor._CachedGameObject);
+			Formula.InitBountyMonsterProperty(ref component, propertySource, (int)bountyMonsterInfos[index].missionQuality);
+			component.Init(actor);
+			actor._CachedTransform.Rotate(Vector3.up, groupData.FaceAroundY);
+			actor.Init(monsterDataBase);
+			// Bounty monsters are drawn 1.5 times their data scale.
+			actor.SetScale(Vector3.one * monsterDataBase._ActorData.scale * 1.5f);
+			actor.SetObjectID("Monster" + bountyMonsters.Count);
+			actor.SetGroupID(groupIndex);
+			actorBountyMap.Add(actor._ObjectId, bountyMonsterInfos[index]);
+			enemyActors.Add(actor);
+			bountyMonsters.Add(actor);
+			InterfaceManager.DispatchEvent("Activate.Name", HashParameters.Build("actor", actor, "name", bountyMonsterInfos[index].monsterData.name));
+		}
+	}
+
+	/// <summary>
+	/// Orders nulls last, then higher RoleQuality, then higher level first.
+	/// </summary>
+	private int SortSourceHero(ActorDataBase a, ActorDataBase b)
+	{
+		if (a == null)
+		{
+			return 1;
+		}
+		if (b == null)
+		{
+			return -1;
+		}
+		if (a == b)
+		{
+			return 0;
+		}
+		if (a._ActorData.RoleQuality > b._ActorData.RoleQuality)
+		{
+			return -1;
+		}
+		if (a._ActorData.RoleQuality < b._ActorData.RoleQuality)
+		{
+			return 1;
+		}
+		if (a._Level > b._Level)
+		{
+			return -1;
+		}
+		if (a._Level < b._Level)
+		{
+			return 1;
+		}
+		return 0;
+	}
+}
