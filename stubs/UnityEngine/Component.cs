@@ -10,6 +10,11 @@ namespace UnityEngine
         internal bool started;
         internal bool destroyed;
 
+        internal override bool IsDestroyed
+        {
+            get { return destroyed; }
+        }
+
         public GameObject gameObject
         {
             get { return go; }

@@ -35,6 +35,11 @@ namespace UnityEngine
             }
         }
 
+        internal override bool IsDestroyed
+        {
+            get { return destroyed; }
+        }
+
         public Transform transform
         {
             get { return (Transform)components[0]; }

@@ -105,6 +105,42 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>True once destroyed: the engine then compares the object equal to null.</summary>
+        internal virtual bool IsDestroyed
+        {
+            get { return false; }
+        }
+
+        static bool IsNull(Object o)
+        {
+            return ReferenceEquals(o, null) || o.IsDestroyed;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            return IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return !IsNull(o);
+        }
+
+        public override bool Equals(object other)
+        {
+            return other is Object o ? this == o : other == null && IsNull(this);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
         public override string ToString()
         {
             return name;

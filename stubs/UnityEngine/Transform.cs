@@ -66,6 +66,11 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        public bool IsChildOf(Transform other)
+        {
+            return this == other || (parentValue != null && parentValue.IsChildOf(other));
+        }
+
         public Transform GetChild(int index)
         {
             return children[index];
