@@ -1,0 +1,9 @@
+namespace Game.Context.Friend
+{
+    /// <summary>
+    /// What the signed-in player owns.
+    /// </summary>
+    public class UserData : CharacterData
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Game.Context.Item
+{
+    public class MonsterDataBase : ActorDataBase
+    {
+    }
+}

@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using Game.Context.Item;
+
+namespace Game.Data
+{
+    /// <summary>
+    /// Equipment slots; values start at 1.
+    /// </summary>
+    public enum EQUIP_SLOT_TYPE
+    {
+        WEAPON = 1,
+        HELMET,
+        ARMOR,
+        SHOES,
+        NECKLACE,
+        RING,
+    }
+
+    public struct ActorData
+    {
+        public uint id;
+        public string RoleName;
+    }
+
+    public struct EquipData
+    {
+        public uint id;
+        public EQUIP_SLOT_TYPE slotType;
+    }
+
+    public struct EquipSuiteData
+    {
+        public uint id;
+        public List<uint> suitePartList;
+    }
+
+    /// <summary>
+    /// How many fragments of a kind exchange for the whole hero or item.
+    /// </summary>
+    public struct FragmentData
+    {
+        public FRAGMENT_TYPE type;
+        public uint id;
+        public uint exchangeCount;
+    }
+}
