@@ -26,6 +26,7 @@ public class GameServer
         commands = new Dictionary<string, Func<JsonNode, JsonObject>>
         {
             ["GetBaseInfo"] = request => BaseInfo(),
+            ["Login"] = request => BaseInfo(),
             ["GetHeroInfo"] = HeroPage,
             ["GetEquipmentInfo"] = EquipmentPage,
             ["GetInfo"] = Info,

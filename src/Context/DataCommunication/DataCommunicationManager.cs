@@ -16,6 +16,14 @@ namespace Game.Context.DataCommunication
     {
         static readonly HttpClient client = new HttpClient();
 
+        /// <summary>
+        /// Signs the platform account in; the reply holds the player's base info.
+        /// </summary>
+        public void SendLogin(HashParameters parameters)
+        {
+            Send("Login", parameters);
+        }
+
         public void SendGetHeroInfo(HashParameters parameters)
         {
             Send("GetHeroInfo", parameters);
