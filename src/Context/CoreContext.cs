@@ -8,5 +8,16 @@ namespace Game.Context
     public class CoreContext : TSingleton<CoreContext>
     {
         public Recorder _Recorder = new Recorder();
+
+        public uint _CurrentLevelID;
+
+        /// <summary>
+        /// Enters the level with the id; LevelManager creates the controller that runs it.
+        /// </summary>
+        public void EnterLevel(uint levelId)
+        {
+            _CurrentLevelID = levelId;
+            LevelManager.CreateLevel(levelId);
+        }
     }
 }

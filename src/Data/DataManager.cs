@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using Game.Context.Item;
 using Game.Extension.Utils;
 using UnityEngine;
@@ -13,13 +14,27 @@ namespace Game.Data
     /// </summary>
     public class DataManager : TSingleton<DataManager>
     {
-        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
 
         Dictionary<uint, ActorData> actors = LoadTable<ActorData>("Actor", row => row.id);
         Dictionary<uint, EquipData> equips = LoadTable<EquipData>("Equip", row => row.id);
         Dictionary<uint, EquipSuiteData> equipSuites = LoadTable<EquipSuiteData>("EquipSuite", row => row.id);
         Dictionary<uint, FragmentData> fragments = LoadTable<FragmentData>("Fragment", row => FragmentDataBase.CompactUniqueID(row.type, row.id));
 
+        Dictionary<uint, LevelData> levels = LoadTable<LevelData>("Level", row => row.id);
+        Dictionary<uint, BossLevelData> bossLevels = LoadTable<BossLevelData>("BossLevel", row => (uint)row.category);
+        List<BossArea> bossAreas = LoadRows<BossArea>("BossArea");
+        List<BossAreaPoint> bossAreaPoints = LoadRows<BossAreaPoint>("BossAreaPoint");
+        Dictionary<uint, CameraData> cameras = LoadTable<CameraData>("Camera", row => row.id);
+        Dictionary<uint, BossCalloutDataList> bossCallouts = LoadTable<BossCalloutDataList>("BossCallout", row => row.id);
+        Dictionary<uint, BossCalloutAcList> bossCalloutActors = LoadTable<BossCalloutAcList>("BossCalloutAc", row => row.id);
+        Dictionary<uint, GimmickData> gimmicks = LoadTable<GimmickData>("Gimmick", row => row.id);
+        Dictionary<uint, BossAreaAttackData> bossAreaAttacks = LoadTable<BossAreaAttackData>("BossAreaAttack", row => row.id);
+        Dictionary<uint, BossAreaGroup> bossAreaGroups = LoadTable<BossAreaGroup>("BossAreaGroup", row => row.id);
+        Dictionary<uint, BossAreaList> bossAreaLists = LoadTable<BossAreaList>("BossAreaList", row => row.id);
+        Dictionary<uint, FxData> fxs = LoadTable<FxData>("Fx", row => row.id);
+        Dictionary<uint, HitData> hits = LoadTable<HitData>("Hit", row => row.id);
+        Dictionary<uint, ActorPreloadData> actorPreloads = LoadTable<ActorPreloadData>("ActorPreload", row => row.id);
         public ActorData GetActorData(uint id)
         {
             return Find(actors, id);
@@ -40,6 +55,80 @@ namespace Game.Data
             return Find(fragments, uniqueID);
         }
 
+        public LevelData GetLevelData(uint id)
+        {
+            return Find(levels, id);
+        }
+
+        public BossLevelData GetBossLevelDataFromCategory(BOSS_TYPE type)
+        {
+            return Find(bossLevels, (uint)type);
+        }
+
+        public DataSet_BossArea GetBossArea(BOSS_TYPE type)
+        {
+            return new DataSet_BossArea(bossAreas.FindAll(row => row.type == type));
+        }
+
+        public DataSet_BossAreaPoint GetBossAreaPoint(BOSS_TYPE type)
+        {
+            return new DataSet_BossAreaPoint(bossAreaPoints.FindAll(row => row.type == type));
+        }
+
+        public CameraData GetCameraData(int id)
+        {
+            return Find(cameras, (uint)id);
+        }
+
+        public BossCalloutDataList GetBossCalloutList(string id)
+        {
+            return Find(bossCallouts, (uint)id.ToInt());
+        }
+
+        public BossCalloutAcList GetBossCalloutActorList(uint id)
+        {
+            return Find(bossCalloutActors, id);
+        }
+
+        public GimmickData GetGimmickData(int id)
+        {
+            return Find(gimmicks, (uint)id);
+        }
+
+        public BossAreaAttackData GetBossAreaAttackData(int id)
+        {
+            return Find(bossAreaAttacks, (uint)id);
+        }
+
+        public BossAreaGroup GetBossAreaGroup(int id)
+        {
+            return Find(bossAreaGroups, (uint)id);
+        }
+
+        public BossAreaList GetBossAreaList(int id)
+        {
+            return Find(bossAreaLists, (uint)id);
+        }
+
+        public FxData GetFxData(int id)
+        {
+            return Find(fxs, (uint)id);
+        }
+
+        public HitData GetHitData(int id)
+        {
+            return Find(hits, (uint)id);
+        }
+
+        /// <summary>
+        /// The assets to load before the actor is made; none when the table has no row for it.
+        /// </summary>
+        public List<string> GetActorPreloadList(uint id)
+        {
+            ActorPreloadData row = Find(actorPreloads, id);
+            return null == row ? new List<string>() : row.assets;
+        }
+
         static T Find<T>(Dictionary<uint, T> table, uint id)
         {
             T row;
@@ -49,8 +138,12 @@ namespace Game.Data
 
         static Dictionary<uint, T> LoadTable<T>(string name, Func<T, uint> key)
         {
-            var text = Resources.Load<TextAsset>("Data/" + name).text;
-            return JsonSerializer.Deserialize<List<T>>(text, options).ToDictionary(key);
+            return LoadRows<T>(name).ToDictionary(key);
+        }
+
+        static List<T> LoadRows<T>(string name)
+        {
+            return JsonSerializer.Deserialize<List<T>>(Resources.Load<TextAsset>("Data/" + name).text, options);
         }
     }
 }

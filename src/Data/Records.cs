@@ -20,6 +20,9 @@ namespace Game.Data
     {
         public uint id;
         public string RoleName;
+        public uint RolePID;
+        public int hp;
+        public int attack;
     }
 
     public struct EquipData

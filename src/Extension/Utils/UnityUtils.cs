@@ -43,6 +43,15 @@ namespace Game.Extension.Utils
             Object.DestroyImmediate(obj);
         }
 
+        /// <summary>
+        /// Stand-in for sampling the navigation mesh: the placeholder maps have no walkable ground, so
+        /// the position stays as it is and no ground is found.
+        /// </summary>
+        public static bool SampleTerrainPosition(ref Vector3 position, int navLayerMask, float maxDistance)
+        {
+            return false;
+        }
+
         public static T Load<T>(string path) where T : Object
         {
             return Resources.Load<T>(path);

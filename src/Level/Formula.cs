@@ -1,0 +1,28 @@
+using Game.Context.Item;
+using Game.Data;
+using UnityEngine;
+
+/// <summary>
+/// The numbers of the fight: an actor's properties from its table row, grown by the round.
+/// </summary>
+public static class Formula
+{
+    /// <summary>
+    /// Each round after the first adds half the properties again.
+    /// </summary>
+    public const float _EndlessRoundGrowth = 0.5f;
+
+    public static void InitActorProperty(ref PropertyComponent component, ActorDataBase data)
+    {
+        ActorData actorData = data._ActorData;
+        component._HP = actorData.hp;
+        component._Attack = actorData.attack;
+    }
+
+    public static void ApplyEndlessProperty(ref PropertyComponent component, int round)
+    {
+        float rate = 1f + _EndlessRoundGrowth * (round - 1);
+        component._HP = Mathf.FloorToInt(component._HP * rate);
+        component._Attack = Mathf.FloorToInt(component._Attack * rate);
+    }
+}

@@ -1,0 +1,13 @@
+public enum LEVEL_STATE
+{
+    NONE,
+    EXECUTE,
+    SUCCEED,
+    FAILED,
+    END,
+}
+
+public enum LEVEL_END_REASON
+{
+    LEVEL_FAILED,
+}
