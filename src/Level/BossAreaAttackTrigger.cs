@@ -40,7 +40,8 @@ public class BossAreaAttackTrigger : MonoExtension
     public void Play(ParticleInstance fx, Boss boss, Actor target, HitData hitData, float lifeTime, float delay, float delayTime)
     {
         isPlaying = true;
-        fx._CachedTransform.position = _CachedTransform.position;
+        fx._CachedTransform.parent = _CachedTransform;
+        fx._CachedTransform.localPosition = Vector3.zero;
         fx._CachedGameObject.SetActive(false);
         StartCoroutine(Strike(fx, boss, target, hitData, lifeTime, delay + delayTime));
     }

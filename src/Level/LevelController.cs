@@ -38,7 +38,8 @@ public class LevelController : MonoExtension
     }
 
     /// <summary>
-    /// Places the placeholder map Resources/bundle_index under the level, then preloads and creates.
+    /// Places the placeholder map Resources/bundle_index under the level (always added to what is
+    /// loaded), then preloads and creates.
     /// </summary>
     protected void LoadLevel(string bundle, int levelNameIndex, bool additive)
     {

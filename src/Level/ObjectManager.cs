@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the assets a level names and makes its objects. Actors and effects are blank placeholder
-/// objects; an effect can be made only once its asset has been preloaded.
+/// objects, so asset bundles play no part; an effect can be made only once its asset has been preloaded.
 /// </summary>
 public class ObjectManager : TSingleton<ObjectManager>
 {
