@@ -318,14 +318,14 @@ public class UIGridEx : UIGrid
 				UIWidget widget = curGridItem.GetComponent<UIWidget>();
 				widget.UpdateVisibility(true);
 				GeneralUtils.Assert((curGridItem.index >= 0));
-				if (curGridItem.index == 0)
+				if (i == 0)
 				{
-					curGridItem.transform.localPosition = Vector3.zero;
+					curGridItem.transform.localPosition = Vector3.down * (curGridItem.index * (cellHeight + _ItemGaps.y));
 				}
 				else
 				{
-					// Stacks items downward by the previous widget's height plus the gap; index 0
-					// anchors at the origin.
+					// Stacks items downward by the previous widget's height plus the gap; the first
+					// dirty item anchors at its line (index 0 at the origin).
 					UIGridItem preGridItem = dirtyRepositionItems[i - 1];
 					UIWidget preWidget = preGridItem.GetComponent<UIWidget>();
 					Vector3 localPos = preGridItem.transform.localPosition;

@@ -89,7 +89,7 @@ public class UISpriteAnimationExSet : MonoBehaviour
 
         // Raised once after the last animation is hidden, then cleared, so listeners must
         // subscribe again for the next run.
-        if(currentIndex >= spriteAnimations.Length && null != _OnAnimationFinished)
+        if(currentIndex >= spriteAnimations.Length && spriteAnimation == lastAnimation && null != _OnAnimationFinished)
         {
             _OnAnimationFinished();
             _OnAnimationFinished = null;
