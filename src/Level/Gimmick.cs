@@ -4,8 +4,8 @@ using Game.Data;
 using UnityEngine;
 
 /// <summary>
-/// A hazard the boss drops near the player. It lasts its life time, then hands itself to the Play
-/// callback.
+/// A hazard the boss drops near the player, the same in every round. It lasts its life time, then
+/// hands itself to the Play callback.
 /// </summary>
 public class Gimmick : MonoExtension
 {
