@@ -251,9 +251,7 @@ public class BountyHunterDungeonController : DungeonController
 			chest._CachedGameObject.tag = Constant._Tag_Chest;
 			chest._CachedTransform.parent = enemyRootNode;
 			chest.Init(TSingleton<DataManager>._Get.GetChestData(1));
-			// Ids come from the live count; a chest opened before another is made can lead to a
-			// repeat id and Add throws.
-			chest.SetObjectID("Chest" + bountyBoxes.Count);
+			chest.SetObjectID("Chest" + chestBountyMap.Count);
 			chestBountyMap.Add(chest._ObjectId, bountyBoxInfos[index]);
 			bountyBoxes.Add(chest);
 		}
@@ -277,7 +275,7 @@ public class BountyHunterDungeonController : DungeonController
 			actor.Init(monsterDataBase);
 			// Bounty monsters are drawn 1.5 times their data scale.
 			actor.SetScale(Vector3.one * monsterDataBase._ActorData.scale * 1.5f);
-			actor.SetObjectID("Monster" + bountyMonsters.Count);
+			actor.SetObjectID("Monster" + actorBountyMap.Count);
 			actor.SetGroupID(groupIndex);
 			actorBountyMap.Add(actor._ObjectId, bountyMonsterInfos[index]);
 			enemyActors.Add(actor);

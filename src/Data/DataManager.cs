@@ -35,6 +35,8 @@ namespace Game.Data
         Dictionary<uint, FxData> fxs = LoadTable<FxData>("Fx", row => row.id);
         Dictionary<uint, HitData> hits = LoadTable<HitData>("Hit", row => row.id);
         Dictionary<uint, ActorPreloadData> actorPreloads = LoadTable<ActorPreloadData>("ActorPreload", row => row.id);
+        Dictionary<uint, DungeonData> dungeons = LoadTable<DungeonData>("Dungeon", row => row.id);
+        Dictionary<uint, ChestData> chests = LoadTable<ChestData>("Chest", row => (uint)row.id);
         public ActorData GetActorData(uint id)
         {
             return Find(actors, id);
@@ -118,6 +120,16 @@ namespace Game.Data
         public HitData GetHitData(int id)
         {
             return Find(hits, (uint)id);
+        }
+
+        public DungeonData GetDungeonData(uint id)
+        {
+            return Find(dungeons, id);
+        }
+
+        public ChestData GetChestData(int id)
+        {
+            return Find(chests, (uint)id);
         }
 
         /// <summary>

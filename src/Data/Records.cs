@@ -23,12 +23,16 @@ namespace Game.Data
         public uint RolePID;
         public int hp;
         public int attack;
+        public int RoleQuality;
+        public string RoleUIAtlas, RoleUISprite;
+        public float scale;
     }
 
     public struct EquipData
     {
         public uint id;
         public EQUIP_SLOT_TYPE slotType;
+        public string name, atlasName, spriteName;
     }
 
     public struct EquipSuiteData

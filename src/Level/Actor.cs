@@ -9,10 +9,21 @@ using UnityEngine;
 public class Actor : ObjectInstance
 {
     private bool dead;
+    public int _GroupId;
 
     public void Init(ActorDataBase data)
     {
         _CachedGameObject.name = data._ActorData.RoleName;
+    }
+
+    public void SetScale(Vector3 scale)
+    {
+        _CachedTransform.localScale = scale;
+    }
+
+    public void SetGroupID(int groupId)
+    {
+        _GroupId = groupId;
     }
 
     public bool IsDead()

@@ -19,6 +19,16 @@ public static class Formula
         component._Attack = actorData.attack;
     }
 
+    /// <summary>
+    /// A bounty monster takes the source hero's properties, grown by the mission's quality as by that many
+    /// rounds: quality 2 doubles them.
+    /// </summary>
+    public static void InitBountyMonsterProperty(ref PropertyComponent component, ActorDataBase source, int quality)
+    {
+        InitActorProperty(ref component, source);
+        ApplyEndlessProperty(ref component, quality + 1);
+    }
+
     public static void ApplyEndlessProperty(ref PropertyComponent component, int round)
     {
         float rate = 1f + _EndlessRoundGrowth * (round - 1);

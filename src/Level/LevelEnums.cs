@@ -10,4 +10,5 @@ public enum LEVEL_STATE
 public enum LEVEL_END_REASON
 {
     LEVEL_FAILED,
+    LEVEL_SUCCEED,
 }

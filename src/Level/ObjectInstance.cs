@@ -5,6 +5,13 @@ using UnityEngine;
 /// </summary>
 public class ObjectInstance : MonoExtension
 {
+    public string _ObjectId;
+
+    public void SetObjectID(string id)
+    {
+        _ObjectId = id;
+    }
+
     public Vector3 GetPosition()
     {
         return _CachedTransform.position;

@@ -45,6 +45,14 @@ public class ObjectManager : TSingleton<ObjectManager>
         return actor;
     }
 
+    public Chest CreateChest(int id, Vector3 position, Quaternion rotation)
+    {
+        Chest chest = new GameObject("Chest_" + id).AddComponent<Chest>();
+        chest._CachedTransform.position = position;
+        chest._CachedTransform.rotation = rotation;
+        return chest;
+    }
+
     public bool CreateObjectInstance<T>(string bundleName, string assetName, out T instance) where T : ObjectInstance
     {
         instance = loaded.Contains(assetName) ? new GameObject(assetName).AddComponent<T>() : null;
