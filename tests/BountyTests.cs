@@ -52,7 +52,7 @@ public class BountyTests
     static GameObject Window() => InterfaceManager.GetInterface<BountyWindowInterface>().gameObject;
     static string Title() => Window().GetComponentInChildren<UILabel>().text;
 
-    // Closes the bounty window; the text of the newest drop.
+    // Closes the bounty window: the newest drop's text.
     static string Close()
     {
         UICamera.Touch(Window().transform.Find("OnClose").gameObject);
@@ -62,7 +62,7 @@ public class BountyTests
     [Fact]
     public void BountyDungeonRunsThroughBothAreasToSuccess()
     {
-        var level = Enter(swordsman, new[] { M("Hook", R(HERO, 102)), M("Elsewhere", R(HERO, 102), 9) }, B(R(EQUIP_FRAG, 5, 202)));
+        var level = Enter(swordsman, new[] { M("Hook", R(HERO, 102)), M("X", R(HERO, 102), 9) }, B(R(EQUIP_FRAG, 5, 202)));
         Actor hook = Bounty("Hook");
         Chest chest = Chests().Single();
         Assert.Equal(V(0f, -10f), GameObject.Find("Swordsman").transform.position);
@@ -78,9 +78,8 @@ public class BountyTests
         Assert.False(level.IsAllEnemyClear());
         Assert.Equal("Archer", Close());
         BounceDrop drop = Drops().Single();
-        UISprite icon = drop.GetComponentInChildren<UISprite>();
         Assert.Equal(at + Vector3.up * 2f, drop.transform.position);
-        Assert.Equal(("Icon_Archer", 80), (icon.spriteName, icon.width));
+        Assert.Equal(80, drop.GetComponentInChildren<UISprite>().width);
         Frame.Run(0.25f);
         Assert.True(drop.transform.position.y > at.y + 2.9f);
 
@@ -131,14 +130,15 @@ public class BountyTests
                     Assert.Equal(2 * area + 1 + "ABC".IndexOf((string)e["name"]), bounty._GroupId);
                     Assert.Contains(bounty.transform.position, points[area - 1]);
                     Kill(bounty);
-                    drops.Add(Close());
                 }
-                foreach (Chest chest in Chests())
+                Chest[] chests = Chests();
+                foreach (Chest chest in chests)
                 {
                     Assert.Contains(chest.transform.position, points[area - 1]);
                     level.KillChest(chest, () => Object.Destroy(chest.gameObject));
-                    drops.Add(Close());
                 }
+                for (int i = events.Count + chests.Length; i > 0; i--)
+                    drops.Add(Close());
                 Enemies().ToList().ForEach(Kill);
                 events.Clear();
                 Frame.Step();

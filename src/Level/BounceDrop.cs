@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class BounceDrop : MonoExtension
 {
-    public const float _HopHeight = 1f;
-    public const float _HopTime = 0.5f;
-    public const float _LifeTime = 2f;
+    private const float hopHeight = 1f;
+    private const float hopTime = 0.5f;
+    private const float lifeTime = 2f;
     private Vector3 spot;
     private float time;
 
@@ -25,9 +25,9 @@ public class BounceDrop : MonoExtension
     private void Update()
     {
         time += Time.deltaTime;
-        float t = Mathf.Min(1f, time / _HopTime);
-        _CachedTransform.position = spot + Vector3.up * (4f * _HopHeight * t * (1f - t));
-        if (time >= _LifeTime)
+        float t = Mathf.Min(1f, time / hopTime);
+        _CachedTransform.position = spot + Vector3.up * (4f * hopHeight * t * (1f - t));
+        if (time >= lifeTime)
         {
             UnityUtils.Destroy(_CachedGameObject);
         }

@@ -1,13 +1,14 @@
 using System;
+using System.Collections.Generic;
 using Game.Extension.Utils;
 
 /// <summary>
 /// The window that tells of a bounty won: "Activate.BountyWindow" shows it titled after the hunter type;
-/// closing it hides it and calls onComplete.
+/// closing it calls that bounty's onComplete and shows the next bounty won meanwhile, or hides it.
 /// </summary>
 public class BountyWindowInterface : Interface
 {
-    private Action onComplete;
+    private readonly Queue<HashParameters> waiting = new Queue<HashParameters>();
 
     private void Awake()
     {
@@ -21,14 +22,30 @@ public class BountyWindowInterface : Interface
 
     private void OnActivate(HashParameters parameters)
     {
-        onComplete = parameters.Get<Action>("onComplete", null);
+        waiting.Enqueue(parameters);
+        if (waiting.Count == 1)
+        {
+            ShowFirst();
+        }
+    }
+
+    private void ShowFirst()
+    {
         Show(true);
-        GetComponentInChildren<UILabel>().text = Localization.Localize("UI_BOUNTY_HUNTER_" + parameters.Get<int>("hunterType", 0));
+        GetComponentInChildren<UILabel>().text = Localization.Localize("UI_BOUNTY_HUNTER_" + waiting.Peek().Get<int>("hunterType", 0));
     }
 
     private void OnClose()
     {
-        Show(false);
+        Action onComplete = waiting.Dequeue().Get<Action>("onComplete", null);
+        if (waiting.Count > 0)
+        {
+            ShowFirst();
+        }
+        else
+        {
+            Show(false);
+        }
         GeneralUtils.Invoke(ref onComplete);
     }
 }
