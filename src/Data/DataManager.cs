@@ -18,6 +18,9 @@ namespace Game.Data
         Dictionary<uint, ActorData> actors = LoadTable<ActorData>("Actor", row => row.id);
         Dictionary<uint, EquipData> equips = LoadTable<EquipData>("Equip", row => row.id);
         Dictionary<uint, EquipSuiteData> equipSuites = LoadTable<EquipSuiteData>("EquipSuite", row => row.id);
+        Dictionary<uint, EquipStatusData> equipStatuses = LoadTable<EquipStatusData>("EquipStatus", row => row.id);
+        Dictionary<uint, SkillData> skills = LoadTable<SkillData>("Skill", row => row.id);
+        Dictionary<uint, RoleExpData> roleExps = LoadTable<RoleExpData>("RoleExp", row => row.id);
         Dictionary<uint, FragmentData> fragments = LoadTable<FragmentData>("Fragment", row => FragmentDataBase.CompactUniqueID(row.type, row.id));
 
         public ActorData GetActorData(uint id)
@@ -33,6 +36,24 @@ namespace Game.Data
         public EquipSuiteData GetEquipSuiteData(uint id)
         {
             return Find(equipSuites, id);
+        }
+
+        public EquipStatusData GetEquipStatusData(uint id)
+        {
+            return Find(equipStatuses, id);
+        }
+
+        public SkillData GetSkillData(uint id)
+        {
+            return Find(skills, id);
+        }
+
+        /// <summary>
+        /// The total experience that ends the level in the experience table expId.
+        /// </summary>
+        public int GetMaxExpByLevel(int expId, int level)
+        {
+            return Find(roleExps, (uint)expId).maxExp[level - 1];
         }
 
         public FragmentData GetFragmentData(uint uniqueID)

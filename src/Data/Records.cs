@@ -20,18 +20,30 @@ namespace Game.Data
     {
         public uint id;
         public string RoleName;
+        public int RoleQuality;
+        public int RoleExpID;
+        public List<uint> skills;
+        public uint normalSkill;
     }
 
     public struct EquipData
     {
         public uint id;
         public EQUIP_SLOT_TYPE slotType;
+        public string name;
+        public int quality;
+        public string atlasName;
+        public string spriteName;
+        public int statusType1;
+        public int statusType2;
+        public uint suiteID;
     }
 
     public struct EquipSuiteData
     {
         public uint id;
         public List<uint> suitePartList;
+        public List<uint> statusTypeList;
     }
 
     /// <summary>

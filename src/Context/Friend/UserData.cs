@@ -5,5 +5,6 @@ namespace Game.Context.Friend
     /// </summary>
     public class UserData : CharacterData
     {
+        public uint _ClientTime;
     }
 }
