@@ -8,6 +8,28 @@ public class Interface : MonoExtension
 {
     public bool isModal;
 
+    /// <summary>
+    /// The page the screen resides in: the nearest InterfacePage on its object or above it.
+    /// </summary>
+    public InterfacePage _ResidesPage
+    {
+        get { return GetComponentInParent<InterfacePage>(); }
+    }
+
+    /// <summary>
+    /// Shows the sprite of the atlas loaded by name from GUI/Atlas.
+    /// </summary>
+    public static void ChangeSprite(UISprite sprite, string atlasName, string spriteName)
+    {
+        sprite.atlas = Resources.Load<UIAtlas>("GUI/Atlas/" + atlasName);
+        ChangeSprite(sprite, spriteName);
+    }
+
+    public static void ChangeSprite(UISprite sprite, string spriteName)
+    {
+        sprite.spriteName = spriteName;
+    }
+
     public virtual void Show(bool show)
     {
         _CachedGameObject.SetActive(show);

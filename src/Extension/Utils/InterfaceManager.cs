@@ -25,6 +25,7 @@ namespace Game.Extension.Utils
             if (root == null)
             {
                 root = new GameObject("UIRoot");
+                UICamera.onNotify = HandleNotify;
             }
             screen = UnityUtils.LoadGenerate<T>("GUI/Interface/" + typeof(T).Name);
             GeneralUtils.Assert(screen != null, "No screen prefab for " + typeof(T).Name);
