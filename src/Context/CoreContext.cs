@@ -10,17 +10,26 @@ namespace Game.Context
         public Recorder _Recorder = new Recorder();
 
         /// <summary>
-        /// The furthest level the player has reached, and that level when the unlocks were last shown.
+        /// The level last entered, and that level when the unlocks were last shown.
         /// </summary>
         public uint _CurrentLevelID;
         public uint _PrevLevelID;
 
         /// <summary>
-        /// Whether the dungeon's level (id chapter * 100 + dungeon) was reached since _PrevLevelID.
+        /// Enters the level with the id; LevelManager creates the controller that runs it.
+        /// </summary>
+        public void EnterLevel(uint levelId)
+        {
+            _CurrentLevelID = levelId;
+            LevelManager.CreateLevel(levelId);
+        }
+
+        /// <summary>
+        /// Whether the dungeon's level (id chapter * 1000 + dungeon) was reached since _PrevLevelID.
         /// </summary>
         public bool IsDungeonFirstUnlocked(int chapter, int dungeon)
         {
-            uint levelID = (uint)(chapter * 100 + dungeon);
+            uint levelID = (uint)(chapter * 1000 + dungeon);
             return _PrevLevelID < levelID && levelID <= _CurrentLevelID;
         }
     }

@@ -20,7 +20,12 @@ namespace Game.Data
     {
         public uint id;
         public string RoleName;
+        public uint RolePID;
+        public int hp;
+        public int attack;
         public int RoleQuality;
+        public string RoleUIAtlas, RoleUISprite;
+        public float scale;
         public int RoleExpID;
         public List<uint> skills;
         public uint normalSkill;
@@ -30,10 +35,8 @@ namespace Game.Data
     {
         public uint id;
         public EQUIP_SLOT_TYPE slotType;
-        public string name;
+        public string name, atlasName, spriteName;
         public int quality;
-        public string atlasName;
-        public string spriteName;
         public int statusType1;
         public int statusType2;
         public uint suiteID;

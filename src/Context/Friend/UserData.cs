@@ -6,5 +6,6 @@ namespace Game.Context.Friend
     public class UserData : CharacterData
     {
         public uint _ClientTime;
+        public BountyHunters _BountyHunters = new BountyHunters();
     }
 }
