@@ -1,0 +1,6 @@
+/// <summary>
+/// The chat screen.
+/// </summary>
+public class ChatInterface : GameLayerInterface
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The screen setting up teams.
+/// </summary>
+public class EmbattleInterface : GameLayerInterface
+{
+}

@@ -1,0 +1,35 @@
+using System;
+using Game.Extension.Utils;
+
+/// <summary>
+/// The popup telling what was unlocked: "Activate.Content" fills it, and closing it calls that event's onComplete.
+/// </summary>
+public class FunctionUnlockInterface : GameLayerInterface
+{
+    private Action onComplete;
+
+    private void Awake()
+    {
+        isModal = true;
+        InterfaceManager.AddEventHandler("Activate.Content", OnActivate);
+    }
+
+    private void OnDestroy()
+    {
+        InterfaceManager.RemoveEventHandler("Activate.Content", OnActivate);
+    }
+
+    private void OnActivate(HashParameters parameters)
+    {
+        SetLabelText(_CachedTransform.Find("Title").GetComponent<UILabel>(), parameters.Get("title", ""));
+        SetLabelText(_CachedTransform.Find("Content").GetComponent<UILabel>(), parameters.Get("content", ""));
+        ChangeSprite(_CachedTransform.Find("Icon").GetComponent<UISprite>(), parameters.Get("atlas", ""), parameters.Get("sprite", ""));
+        onComplete = parameters.Get<Action>("onComplete", null);
+    }
+
+    private void OnClose()
+    {
+        Show(false);
+        GeneralUtils.Invoke(ref onComplete);
+    }
+}

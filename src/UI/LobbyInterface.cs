@@ -1,0 +1,6 @@
+/// <summary>
+/// The lobby, the main menu screen.
+/// </summary>
+public class LobbyInterface : GameLayerInterface
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The mail screen.
+/// </summary>
+public class MailInterface : GameLayerInterface
+{
+}

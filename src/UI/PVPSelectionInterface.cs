@@ -1,0 +1,6 @@
+/// <summary>
+/// The screen choosing a PVP mode.
+/// </summary>
+public class PVPSelectionInterface : GameLayerInterface
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The shop screen.
+/// </summary>
+public class ShopInterface : GameLayerInterface
+{
+}

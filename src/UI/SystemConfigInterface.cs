@@ -1,0 +1,6 @@
+/// <summary>
+/// The settings screen.
+/// </summary>
+public class SystemConfigInterface : GameLayerInterface
+{
+}

@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Game.Context;
+using Game.Context.Friend;
+using Game.Context.Item;
+using Game.Data;
+using Game.Extension.Utils;
+using UnityEngine;
+using Xunit;
+using static Xunit.Assert;
+using static GameLayerInterface;
+
+public class ScreensTests
+{
+    static LobbyInterface Lobby()
+    {
+        Frame.Reset();
+        return InterfaceManager.ToggleInterface<LobbyInterface>(true);
+    }
+    static Transform Screen(string name) => GameObject.Find("UIRoot").transform.Find(name + "Interface");
+    static void Touch(Component screen, string child) => UICamera.Touch(screen.transform.Find(child).gameObject);
+    static string On(params Component[] all) => string.Concat(all.Select(c => c.gameObject.activeSelf ? 1 : 0));
+    static object Call(string name, params object[] args) => typeof(GameLayerInterface).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
+        .First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(Screen("Lobby").GetComponent<Interface>(), args);
+    static T New<T>(Component parent = null) where T : Component
+        => UnityUtils.AddComponentAsChild<TipsSource>("w", (parent ?? Screen("Lobby")).gameObject).gameObject.AddComponent<T>();
+    static string Sprite(UISprite s) => s.atlas?.name + ":" + s.spriteName;
+    static string Show(Action<UISprite, UILabel> set)
+    {
+        var s = New<UISprite>();
+        var l = New<UILabel>();
+        set(s, l);
+        return Sprite(s) + l.text;
+    }
+    static HeroDataBase Hero(uint uid, uint id, uint level, uint exp = 0)
+    {
+        var hero = new HeroDataBase { _Owner = FriendManager._Get.userData, _UniqueID = uid, _ID = id, _Level = level, _StrengthenLevel = 5, _Exp = exp };
+        hero._Owner.AddCharacter(uid, hero, true);
+        return hero;
+    }
+    static EquipmentDataBase Equip(uint uid, uint id, uint hero)
+    {
+        var all = FriendManager._Get.userData._MyEquipments;
+        var equipment = new EquipmentDataBase { _UniqueID = uid, _ID = id, _Properties = new ushort[] { 5, 0 } };
+        all.Add(uid, equipment);
+        all.PerformEquip(hero, equipment);
+        return equipment;
+    }
+
+    [Fact]
+    public void ButtonsOpenScreensAndComeBack()
+    {
+        var lobby = Lobby();
+        foreach (string name in "Chat SystemConfig Mail".Split())
+        {
+            Touch(lobby, "On" + name);
+            Transform popup = Screen(name);
+            string log = On(popup, lobby) + popup.localScale.x;
+            Frame.Run(0.3f);
+            log += popup.localScale.x;
+            Touch(lobby, "On" + name);
+            Equal("110.510", log + On(popup));
+        }
+        var shops = new List<HashParameters>();
+        InterfaceManager.AddEventHandler("Activate.Shop", shops.Add);
+        foreach (string pair in "PVP PVPSelection,Shop,Embattle,Friendpoint Shop,BuyGameCount Shop,BuyVIP Shop,BuySolution Shop,BuyGold Shop,BuyDiamond Shop".Split(','))
+        {
+            Touch(lobby, "On" + pair.Split(' ')[0]);
+            Transform screen = Screen(pair.Split(' ').Last());
+            string log = On(screen, lobby);
+            Touch(screen, "OnReturnToLobby");
+            Equal("1001", log + On(screen, lobby));
+        }
+        Equal("RAIDSKEY DIAMOND ITEM SILVER DIAMOND 6", string.Join(" ", shops.Select(p => p["category"])) + " " + shops[2]["focusOn"]);
+        Touch(lobby, "OnHide");
+        int faded = 0;
+        Call("FadeOutFromScene", new Action(() => faded++));
+        Frame.Run(0.6f);
+        Equal("01", On(lobby) + faded);
+    }
+
+    [Fact]
+    public void UnlockPopupAndTips()
+    {
+        var lobby = Lobby();
+        CoreContext._Get._PrevLevelID = 1004;
+        CoreContext._Get._CurrentLevelID = 1009;
+        int done = 0;
+        Call("CheckGameModeUnlock", new Action(() => done++));
+        Transform popup = Screen("FunctionUnlock"), tips = lobby.transform.Find("Tips"), popupTips = popup.Find("Tips");
+        string log = popup.Find("Content").GetComponent<UILabel>().text + Sprite(popup.GetComponentInChildren<UISprite>()) + done;
+        lobby.GetComponentInChildren<TipsSource>()._TipsTitle = "skill";
+        Touch(lobby, "Skill");
+        log += On(tips, popupTips);
+        Touch(popup, "Icon");
+        log += On(tips, popupTips) + tips.GetComponentInChildren<UILabel>().text;
+        Touch(lobby, "OnChat");
+        log += On(tips, popupTips);
+        Touch(popup, "OnClose");
+        log += On(popup) + done;
+        Call("CheckGameModeUnlock", new Action(() => done++));
+        Equal("Novice arena opensPVPAtlas:xinshoudazhan01011skill000102", log + On(popup) + done);
+    }
+
+    [Fact]
+    public void HelpersShowSpritesLabelsAndTips()
+    {
+        Lobby();
+        FriendManager._Get.userData._ClientTime = 100000;
+        Equal("CommonAtlas:chibi2m 5s|ItemQuality:Quality_31d 2h ago|:Light_2999|ShopAtlas:zuanshi35/1000|CommonAtlas:biaozhi336LV7|:[fbff00]+0[-]", string.Join("|",
+            Show((s, l) => { SetThemeSprite(s, 4); SetDungeonTimeLabel(l, 125); }), Show((s, l) => { SetHeroQualitySprite(s, 3); SetLastLoginTimeLabel(l, 6400); }),
+            Show((s, l) => { SetHeroLightSprite(s, 2); SetMoney(l, 999); }), Show((s, l) => { SetMoneySprite(s, SHOP_MONEY_TYPE.DIAMOND); SetFriendpoint(l, 5); }),
+            Show((s, l) => { SetActorProfessionalSprite(s, PROFESSIONAL.DEFENCE, true); s.spriteName += s.width; SetLevelLabelText(l, 7); }),
+            Show((s, l) => SetEnhanceLevelLabelText(l, 0, true))));
+        UISprite[] slots = { New<UISprite>(), New<UISprite>(), New<UISprite>() };
+        var bonus = new FormationBonusData { results = new List<int> { 0, 5 } };
+        SetBonusSprites(slots, ref bonus);
+        var label = New<UILabel>();
+        var slider = New<UISlider>();
+        var hero = Hero(1, 101, 2, 200);
+        SetExpLabelText(label, slots[0], hero);
+        string log = On(slots) + Sprite(slots[0]) + label.text + slots[0].fillAmount;
+        hero._Level = 30;
+        SetExpLabelText(label, slider, hero);
+        Equal("100:hp50%0.5100%1", log + label.text + slider.value);
+        Equip(1, 201, 1);
+        Equip(2, 202, 1);
+        Call("SetEquipments", hero._Owner, slots, hero);
+        var tips = slots[0].GetComponent<TipsSource>();
+        log = On(slots) + Sprite(slots[2]) + tips._TipsTitle + tips._Tips;
+        var blade = DataManager._Get.GetEquipData(201);
+        SetEquipmentTips(tips, ref blade);
+        Equal("101Icons:Icon_ArmorSword (2)ATK+5\n[fff8b0]Suite[-]\n[00aa00]HP+50[-]\n[00ff00]Sword[-]\n[00ff00]Armor[-]|ATK+3~7/DEF+2\n[7f7f7f]Suite[-]\n[7f7f7f]HP+50[-]\n[7f7f7f]Sword[-]\n[7f7f7f]Armor[-]",
+            log + "|" + tips._Tips);
+        var grouper = New<ImageGrouper>();
+        UISprite[] icons = { New<UISprite>(grouper), New<UISprite>(grouper) };
+        SetSkillGrouper(grouper, icons, hero._ActorData);
+        tips = icons[0].GetComponent<TipsSource>();
+        log = On(icons) + Sprite(icons[0]) + tips._TipsTitle + tips._Tips;
+        SetSkillGrouper(grouper, icons.Take(1).ToArray(), new List<uint> { 1, 2 });
+        Equal("10SkillAtlas:fengGaleHits all foes10SkillAtlas:zhan", log + On(icons) + Sprite(icons[0]));
+    }
+
+    [Fact]
+    public void ListsFilterAndSort()
+    {
+        Lobby();
+        var (a, b, c, d) = (Hero(1, 101, 30), Hero(2, 102, 30), Hero(3, 104, 10), Hero(4, 104, 40));
+        var teams = a._Owner._MyTeams;
+        teams.CreateTeam()[0] = 2;
+        teams.CreateTeam()[0] = 3;
+        teams.SetBattleTeam(0);
+        var all = new List<HeroDataBase> { null, a, b, c, d };
+        var heroes = all.Skip(1).ToList();
+        var result = new List<HeroDataBase>();
+        Func<object, string> copy = x => string.Concat(result.Select(h => h._UniqueID)) + " ";
+        object[] compose = { c, null };
+        Equal("14 34 14 TrueNeeds level 30 and +5", copy(Call("CopyCharacters", null, heroes, result, 1))
+            + copy(Call("CopyCharacters", c, heroes, result, 4)) + copy(Call("CopyCharacters", heroes, result, 2)) + Call("IsComposeIncondition", compose) + compose[1]);
+        Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_LEVEL);
+        result = all.ToList();
+        Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_STARLEVEL);
+        Equal(new[] { b, c, d, a, null, b, c, a, d, null }, result.Concat(all));
+        var equipments = new List<EquipmentDataBase> { Equip(1, 201, 1), Equip(2, 202, 0) };
+        var bag = new List<EquipmentDataBase> { null };
+        Call("CopyEquipments", equipments, bag, 1);
+        Equal(equipments.Skip(1), bag);
+        var enhance = new EnhanceData { succRates = new[] { 0.35f } };
+        Equal("35 0 75", $"{Call("GetEnhanceRate", 1, enhance)} {Call("GetEnhanceRate", 0, enhance)} {Call("GetEnhanceAddonRate", 150u)}");
+        var item = (CharacterGridItem)Call("CreateCharacterGridItem", Screen("Lobby"));
+        Frame.Step();
+        Equal("LobbyInterface2", item.transform.parent.name + item.GetComponents<Component>().Length);
+    }
+}
