@@ -9,7 +9,11 @@ namespace Game.Context
     {
         public Recorder _Recorder = new Recorder();
 
+        /// <summary>
+        /// The level last entered, and that level when the unlocks were last shown.
+        /// </summary>
         public uint _CurrentLevelID;
+        public uint _PrevLevelID;
 
         /// <summary>
         /// Enters the level with the id; LevelManager creates the controller that runs it.
@@ -18,6 +22,15 @@ namespace Game.Context
         {
             _CurrentLevelID = levelId;
             LevelManager.CreateLevel(levelId);
+        }
+
+        /// <summary>
+        /// Whether the dungeon's level (id chapter * 1000 + dungeon) was reached since _PrevLevelID.
+        /// </summary>
+        public bool IsDungeonFirstUnlocked(int chapter, int dungeon)
+        {
+            uint levelID = (uint)(chapter * 1000 + dungeon);
+            return _PrevLevelID < levelID && levelID <= _CurrentLevelID;
         }
     }
 }

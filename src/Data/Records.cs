@@ -26,6 +26,9 @@ namespace Game.Data
         public int RoleQuality;
         public string RoleUIAtlas, RoleUISprite;
         public float scale;
+        public int RoleExpID;
+        public List<uint> skills;
+        public uint normalSkill;
     }
 
     public struct EquipData
@@ -33,12 +36,17 @@ namespace Game.Data
         public uint id;
         public EQUIP_SLOT_TYPE slotType;
         public string name, atlasName, spriteName;
+        public int quality;
+        public int statusType1;
+        public int statusType2;
+        public uint suiteID;
     }
 
     public struct EquipSuiteData
     {
         public uint id;
         public List<uint> suitePartList;
+        public List<uint> statusTypeList;
     }
 
     /// <summary>

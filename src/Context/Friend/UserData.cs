@@ -5,6 +5,7 @@ namespace Game.Context.Friend
     /// </summary>
     public class UserData : CharacterData
     {
+        public uint _ClientTime;
         public BountyHunters _BountyHunters = new BountyHunters();
     }
 }
