@@ -25,6 +25,18 @@ namespace Game.Context
         }
 
         /// <summary>
+        /// Leaves the level, for the lobby ("LOBBY") or for the account sign-in ("LAUNCH").
+        /// </summary>
+        public void ExitLevel(HashParameters parameters)
+        {
+            LevelManager.DestroyLevel();
+            if (parameters.Get("state", "") == "LOBBY")
+            {
+                InterfaceManager.PopInterface<LobbyInterface>();
+            }
+        }
+
+        /// <summary>
         /// Whether the dungeon's level (id chapter * 1000 + dungeon) was reached since _PrevLevelID.
         /// </summary>
         public bool IsDungeonFirstUnlocked(int chapter, int dungeon)

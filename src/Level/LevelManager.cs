@@ -24,4 +24,17 @@ public static class LevelManager
         _CurrentLevel = (LevelController)new GameObject(data.controller).AddComponent(Type.GetType(data.controller));
         _CurrentLevel.Init();
     }
+
+    /// <summary>
+    /// Leaves the level being played, if any.
+    /// </summary>
+    public static void DestroyLevel()
+    {
+        if (null != _CurrentLevel)
+        {
+            UnityUtils.Destroy(_CurrentLevel._CachedGameObject);
+            _CurrentLevel = null;
+        }
+        _IsLevelControlEnable = false;
+    }
 }
