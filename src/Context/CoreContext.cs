@@ -1,3 +1,7 @@
+using System;
+using System.Collections;
+using Game.Context.DataCommunication;
+using Game.Context.Friend;
 using Game.Extension.Utils;
 
 namespace Game.Context
@@ -25,7 +29,7 @@ namespace Game.Context
         }
 
         /// <summary>
-        /// Leaves the level, for the lobby ("LOBBY") or for the account sign-in ("LAUNCH").
+        /// Leaves the level, for the lobby ("LOBBY") or for the account sign-in ("LAUNCH", the screens hidden).
         /// </summary>
         public void ExitLevel(HashParameters parameters)
         {
@@ -33,7 +37,37 @@ namespace Game.Context
             if (parameters.Get("state", "") == "LOBBY")
             {
                 InterfaceManager.PopInterface<LobbyInterface>();
+                return;
             }
+            InterfaceManager.PopInterface<LobbyInterface>().Show(false);
+            GlobalMonoSingleton<AppManager>._Get.Login();
+        }
+
+        /// <summary>
+        /// Signs the platform account in to the game server, reads the player's first pages of data afresh and
+        /// shows the lobby.
+        /// </summary>
+        public void SignIn(string platformAccount, string token)
+        {
+            GlobalMonoSingleton<AppManager>._Get.WriteLog("Sign in " + platformAccount);
+            GlobalMonoSingleton<FriendManager>._Get.userData = new UserData();
+            TSingleton<DataCommunicationManager>._Get.SendLogin(HashParameters.Build(
+                "account", platformAccount,
+                "token", token,
+                "onSuccess", new Action<Hashtable>(message =>
+                {
+                    UserData user = GlobalMonoSingleton<FriendManager>._Get.userData;
+                    Hashtable baseInfo = message.Get<Hashtable>("data");
+                    user._MyHeros.ReadBaseInfo(baseInfo);
+                    user._MyEquipments.ReadBaseInfo(baseInfo);
+                    user._MyHeros.RequestHeroInfo(0, heroes => user._MyEquipments.RequestEquipmentInfo(equipments =>
+                        user._MyFragments.RequestFragments(() => InterfaceManager.ToggleInterface<LobbyInterface>(true))));
+                })));
+        }
+
+        public void SwitchAccount(string platformAccount, string token)
+        {
+            SignIn(platformAccount, token);
         }
 
         /// <summary>
