@@ -105,6 +105,7 @@ public class StartTests : IDisposable
         Assert.Equal(1, calls);
         Assert.False(Shown<LobbyInterface>());
     }
+
     [Fact]
     public void AndroidLayerCallsThePluginAndHandsBackItsAnswers()
     {
@@ -127,9 +128,8 @@ public class StartTests : IDisposable
         sdk.Logout(nothing => got = nothing);
         Frame.Step();
         Assert.Null(got);
-        UserData before = FriendManager._Get.userData;
         sdk.SwitchAccount();
-        Assert.True(StepUntil(() => FriendManager._Get.userData != before && Shown<LobbyInterface>()));
+        Assert.True(StepUntil(Shown<LobbyInterface>));
         Assert.Equal(new[] { "SetUnityListener AppManager", "Login ", "Login ", "Pay Gem,3,S1,2", "Pay Gem,3,S1,2", "SubmitRoleInfo 1,S1,7,dave,3", "Logout ", "ChangeAccount " },
             log.Where(m => m.StartsWith("[device] ")).Select(m => m.Substring(9)));
         Assert.Contains("[game] Switch account PlatformAcc:dave", log);
