@@ -33,13 +33,10 @@ namespace UnityEngine
         public const float Rad2Deg = (float)(180.0 / System.Math.PI);
 
         public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
-        public static int CeilToInt(float f) { return (int)System.Math.Ceiling(f); }
-        public static int RoundToInt(float f) { return (int)System.Math.Round(f, System.MidpointRounding.ToEven); }
         public static int Max(int a, int b) { return System.Math.Max(a, b); }
         public static int Min(int a, int b) { return System.Math.Min(a, b); }
         public static float Max(float a, float b) { return System.Math.Max(a, b); }
         public static float Min(float a, float b) { return System.Math.Min(a, b); }
-        public static float Abs(float f) { return System.Math.Abs(f); }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return Clamp(v, 0f, 1f); }

@@ -8,7 +8,7 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
 
-        /// <summary>One frame: time advances, then Start, Update, LateUpdate, coroutines, end of frame, destruction.</summary>
+        /// <summary>One frame: time advances, then Start, Update, coroutines, end of frame, destruction.</summary>
         public static void Step(float deltaTime = 1f / 30f)
         {
             Application.isPlaying = true;
@@ -25,7 +25,6 @@ namespace UnityEngine
                 }
             }
             RunLive(behaviours, "Update");
-            RunLive(behaviours, "LateUpdate");
             RunCoroutines(false);
             RunCoroutines(true);
             coroutines.RemoveAll(c => !c.Alive);

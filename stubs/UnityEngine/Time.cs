@@ -8,11 +8,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return time; }
-        }
     }
 
     public enum RuntimePlatform
@@ -27,11 +22,6 @@ namespace UnityEngine
 
         /// <summary>The platform the host runs the game as.</summary>
         public static RuntimePlatform platform { get; set; }
-
-        public static string persistentDataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
 
         public static event Action<string, string, LogType> logMessageReceived;
 

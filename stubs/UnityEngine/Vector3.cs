@@ -32,11 +32,6 @@ namespace UnityEngine
             get { float m = magnitude; return m > 1e-5f ? this * (1f / m) : zero; }
         }
 
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
         public static Vector3 Max(Vector3 a, Vector3 b)
         {
             return new Vector3(System.Math.Max(a.x, b.x), System.Math.Max(a.y, b.y), System.Math.Max(a.z, b.z));
