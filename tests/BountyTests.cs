@@ -27,7 +27,6 @@ public class BountyTests
     static BountyHunterDungeonController Enter((uint id, uint level)[] heroes, BountyMonsterInfo[] monsters, params BountyBoxInfo[] boxes)
     {
         Frame.Reset();
-        UICamera.onNotify = InterfaceManager.HandleNotify;
         UserData user = FriendManager._Get.userData = new UserData();
         Team team = user._MyTeams.CreateTeam();
         for (int i = 0; i < heroes.Length; i++)
