@@ -53,11 +53,11 @@ public class Heros : Dictionary<uint, HeroDataBase>
                             {
                                 requestHeroOver = data.Get<bool>("Over");
                                 var readCount = _Owner.ReadOwnedHerosInfo(data);
-                                GeneralUtils.Invoke(ref onSuccess, readCount, true);
 
                                 // The page advances only after a reply with data, so an empty
                                 // reply repeats the same page next time.
                                 requestedHeroPage[sortType]++;
+                                GeneralUtils.Invoke(ref onSuccess, readCount, true);
                             }
                             else
                                 GeneralUtils.Invoke(ref onSuccess, 0, true);

@@ -15,15 +15,10 @@ public class BossTests
         public List<string> Preload() => GetPreloadList();
     }
 
-    // A battle team of one hero, then the boss level entered by its id and created.
+    // Signed in through the program, then the boss level entered by its id and created.
     static BossController Enter(bool create = true)
     {
-        Frame.Reset();
-        UserData user = FriendManager._Get.userData;
-        user.AddCharacter(7u, new HeroDataBase { _ID = 101u, _UniqueID = 7u }, true);
-        Team team = user._MyTeams.CreateTeam();
-        team[0] = 7u;
-        user._MyTeams.SetBattleTeam(team);
+        Play.SignIn();
         if (!create)
         {
             return null;

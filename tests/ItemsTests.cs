@@ -60,12 +60,13 @@ public class ItemsTests : IDisposable
     {
         var heros = user._MyHeros;
         Assert.Equal(2, Ask(d => heros.RequestHeroInfo(0, d)));
-        Assert.Equal(new uint[] { 1, 2 }, heros.Keys.OrderBy(k => k));
+        Assert.Equal(new uint[] { 4, 5 }, heros.Keys.OrderBy(k => k));
+        Assert.Equal(2, Ask(d => heros.RequestHeroInfo(0, d)));
         Assert.Equal(1, Ask(d => heros.RequestHeroInfo(0, d)));
         Assert.Equal(0, Ask(d => heros.RequestHeroInfo(0, d), 0));
         Assert.Equal(0, Ask(d => heros.RequestHeroInfo(1, d), 0));
-        var hero = heros.GetCharacter(3);
-        Assert.Equal(new uint[] { 101, 2, 0, 3 }, new[] { hero._ID, hero._Level, hero._Exp, hero._StrengthenLevel });
+        var hero = heros.GetCharacter(2);
+        Assert.Equal(new uint[] { 102, 9, 10, 0 }, new[] { hero._ID, hero._Level, hero._Exp, hero._StrengthenLevel });
         Assert.Equal(0u, heros._Count);
         Assert.Equal("", Records());
     }
@@ -82,7 +83,7 @@ public class ItemsTests : IDisposable
         empty.Stop();
         GlobalConfigs._ServerAddress = address;
         Assert.Equal(2, Ask(d => heros.RequestHeroInfo(1, d)));
-        Assert.True(heros.ContainsCharacter(3) && heros.ContainsCharacter(1));
+        Assert.True(heros.ContainsCharacter(4) && heros.ContainsCharacter(5));
     }
 
     [Fact]
@@ -123,7 +124,7 @@ public class ItemsTests : IDisposable
         Assert.Equal(2, Ask(d => items.RequestEquipmentInfo(d)));
         Assert.Equal(0, Ask(d => items.RequestEquipmentInfo(d), 0));
         Assert.Equal(new uint[] { 1, 2, 3, 4 }, items.Keys.OrderBy(k => k));
-        Assert.Equal(new uint[] { 4, 0, 1 }, new[] { one._Equipments[2], two._Equipments[2], two._Equipments[0] });
+        Assert.Equal(new uint[] { 4, 1, 0 }, new[] { one._Equipments[2], one._Equipments[0], two._Equipments[0] });
         Assert.True(items.IsInventoryEquipped(4) && !items.IsInventoryEquipped(2));
         Assert.Equal(0u, items._Count);
         Assert.Equal("", Records());

@@ -16,8 +16,8 @@ public class ScreensTests
 {
     static LobbyInterface Lobby()
     {
-        Frame.Reset();
-        return InterfaceManager.ToggleInterface<LobbyInterface>(true);
+        Play.SignIn();
+        return InterfaceManager.GetInterface<LobbyInterface>();
     }
     static Transform Screen(string name) => GameObject.Find("UIRoot").transform.Find(name + "Interface");
     static void Touch(Component screen, string child) => UICamera.Touch(screen.transform.Find(child).gameObject);
@@ -34,20 +34,7 @@ public class ScreensTests
         set(s, l);
         return Sprite(s) + l.text;
     }
-    static HeroDataBase Hero(uint uid, uint id, uint level, uint exp = 0)
-    {
-        var hero = new HeroDataBase { _Owner = FriendManager._Get.userData, _UniqueID = uid, _ID = id, _Level = level, _StrengthenLevel = 5, _Exp = exp };
-        hero._Owner.AddCharacter(uid, hero, true);
-        return hero;
-    }
-    static EquipmentDataBase Equip(uint uid, uint id, uint hero)
-    {
-        var all = FriendManager._Get.userData._MyEquipments;
-        var equipment = new EquipmentDataBase { _UniqueID = uid, _ID = id, _Properties = new ushort[] { 5, 0 } };
-        all.Add(uid, equipment);
-        all.PerformEquip(hero, equipment);
-        return equipment;
-    }
+    static HeroDataBase Hero(uint uid) => FriendManager._Get.userData._MyHeros.GetCharacter(uid);
 
     [Fact]
     public void ButtonsOpenScreensAndComeBack()
@@ -108,9 +95,9 @@ public class ScreensTests
     public void HelpersShowSpritesLabelsAndTips()
     {
         Lobby();
-        FriendManager._Get.userData._ClientTime = 100000;
+        uint now = FriendManager._Get.userData._ClientTime;
         Equal("CommonAtlas:chibi2m 5s|ItemQuality:Quality_31d 2h ago|:Light_2999|ShopAtlas:zuanshi35/1000|CommonAtlas:biaozhi336LV7|:[fbff00]+0[-]", string.Join("|",
-            Show((s, l) => { SetThemeSprite(s, 4); SetDungeonTimeLabel(l, 125); }), Show((s, l) => { SetHeroQualitySprite(s, 3); SetLastLoginTimeLabel(l, 6400); }),
+            Show((s, l) => { SetThemeSprite(s, 4); SetDungeonTimeLabel(l, 125); }), Show((s, l) => { SetHeroQualitySprite(s, 3); SetLastLoginTimeLabel(l, now - 93600); }),
             Show((s, l) => { SetHeroLightSprite(s, 2); SetMoney(l, 999); }), Show((s, l) => { SetMoneySprite(s, SHOP_MONEY_TYPE.DIAMOND); SetFriendpoint(l, 5); }),
             Show((s, l) => { SetActorProfessionalSprite(s, PROFESSIONAL.DEFENCE, true); s.spriteName += s.width; SetLevelLabelText(l, 7); }),
             Show((s, l) => SetEnhanceLevelLabelText(l, 0, true))));
@@ -119,20 +106,17 @@ public class ScreensTests
         SetBonusSprites(slots, ref bonus);
         var label = New<UILabel>();
         var slider = New<UISlider>();
-        var hero = Hero(1, 101, 2, 200);
+        var hero = Hero(1);
         SetExpLabelText(label, slots[0], hero);
         string log = On(slots) + Sprite(slots[0]) + label.text + slots[0].fillAmount;
-        hero._Level = 30;
-        SetExpLabelText(label, slider, hero);
+        SetExpLabelText(label, slider, Hero(5));
         Equal("100:hp50%0.5100%1", log + label.text + slider.value);
-        Equip(1, 201, 1);
-        Equip(2, 202, 1);
         Call("SetEquipments", hero._Owner, slots, hero);
         var tips = slots[0].GetComponent<TipsSource>();
         log = On(slots) + Sprite(slots[2]) + tips._TipsTitle + tips._Tips;
         var blade = DataManager._Get.GetEquipData(201);
         SetEquipmentTips(tips, ref blade);
-        Equal("101Icons:Icon_ArmorSword (2)ATK+5\n[fff8b0]Suite[-]\n[00aa00]HP+50[-]\n[00ff00]Sword[-]\n[00ff00]Armor[-]|ATK+3~7/DEF+2\n[7f7f7f]Suite[-]\n[7f7f7f]HP+50[-]\n[7f7f7f]Sword[-]\n[7f7f7f]Armor[-]",
+        Equal("101Icons:Icon_ArmorSword (2)ATK+11/DEF+12\n[fff8b0]Suite[-]\n[00aa00]HP+50[-]\n[00ff00]Sword[-]\n[00ff00]Armor[-]|ATK+3~7/DEF+2\n[7f7f7f]Suite[-]\n[7f7f7f]HP+50[-]\n[7f7f7f]Sword[-]\n[7f7f7f]Armor[-]",
             log + "|" + tips._Tips);
         var grouper = New<ImageGrouper>();
         UISprite[] icons = { New<UISprite>(grouper), New<UISprite>(grouper) };
@@ -147,23 +131,20 @@ public class ScreensTests
     public void ListsFilterAndSort()
     {
         Lobby();
-        var (a, b, c, d) = (Hero(1, 101, 30), Hero(2, 102, 30), Hero(3, 104, 10), Hero(4, 104, 40));
-        var teams = a._Owner._MyTeams;
-        teams.CreateTeam()[0] = 2;
-        teams.CreateTeam()[0] = 3;
-        teams.SetBattleTeam(0);
-        var all = new List<HeroDataBase> { null, a, b, c, d };
+        var (a, b, c, d, e) = (Hero(1), Hero(2), Hero(3), Hero(4), Hero(5));
+        var all = new List<HeroDataBase> { null, a, b, c, d, e };
         var heroes = all.Skip(1).ToList();
         var result = new List<HeroDataBase>();
         Func<object, string> copy = x => string.Concat(result.Select(h => h._UniqueID)) + " ";
         object[] compose = { c, null };
-        Equal("14 34 14 TrueNeeds level 30 and +5", copy(Call("CopyCharacters", null, heroes, result, 1))
+        Equal("45 13 4 TrueNeeds level 30 and +5", copy(Call("CopyCharacters", null, heroes, result, 1))
             + copy(Call("CopyCharacters", c, heroes, result, 4)) + copy(Call("CopyCharacters", heroes, result, 2)) + Call("IsComposeIncondition", compose) + compose[1]);
         Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_LEVEL);
         result = all.ToList();
         Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_STARLEVEL);
-        Equal(new[] { b, c, d, a, null, b, c, a, d, null }, result.Concat(all));
-        var equipments = new List<EquipmentDataBase> { Equip(1, 201, 1), Equip(2, 202, 0) };
+        Equal(new[] { b, a, c, d, e, null, a, b, c, e, d, null }, result.Concat(all));
+        var items = a._Owner._MyEquipments;
+        var equipments = new List<EquipmentDataBase> { items.GetEquipment(1), items.GetEquipment(2) };
         var bag = new List<EquipmentDataBase> { null };
         Call("CopyEquipments", equipments, bag, 1);
         Equal(equipments.Skip(1), bag);

@@ -1,23 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Game.Context;
 using Game.Context.Friend;
+using Game.Data;
 using Game.Extension.Utils;
+using static Play;
 using UnityEngine;
 using Xunit;
 
 public class StartTests : IDisposable
 {
-    static readonly GameServer server = new GameServer();
-    static readonly string address = "http://127.0.0.1:" + server.Start() + "/";
     readonly List<string> log = new List<string>();
 
     public StartTests()
     {
         Frame.Reset();
-        GlobalConfigs._ServerAddress = address;
         Application.logMessageReceived += Collect;
     }
 
@@ -33,34 +31,6 @@ public class StartTests : IDisposable
         log.Add(type == LogType.Log ? message : type + ": " + message);
     }
 
-    static GameObject Boot(RuntimePlatform platform)
-    {
-        Application.platform = platform;
-        GameObject boot = new GameObject("AppManager");
-        boot.AddComponent<AppManager>();
-        Frame.Step();
-        return boot;
-    }
-
-    static bool StepUntil(Func<bool> done)
-    {
-        for (DateTime end = DateTime.Now.AddSeconds(5); !done() && DateTime.Now < end; Thread.Sleep(5))
-        {
-            Frame.Step();
-        }
-        return done();
-    }
-
-    static bool Shown<T>() where T : Interface
-    {
-        return InterfaceManager.IsInterfaceShown<T>();
-    }
-
-    static void Submit(string account)
-    {
-        UICamera.Touch(GameObject.Find("AccountInput"), "OnSubmit", account);
-    }
-
     [Fact]
     public void BootSignsInThroughTheAccountWindowAndShowsTheLobby()
     {
@@ -70,9 +40,13 @@ public class StartTests : IDisposable
         Assert.False(Shown<AccountInterface>());
         Assert.True(StepUntil(Shown<LobbyInterface>));
         UserData user = FriendManager._Get.userData;
-        Assert.Equal(3u, user._MyHeros._Count);
-        Assert.Equal(2, user._MyHeros.Count);
+        Assert.Equal(5u, user._MyHeros._Count);
+        Assert.Equal(3u, user._MyHeros.GetCharacter(3)._Equipments[0]);
         Assert.True(user._MyFragments._HeroFragmentsCount > 0);
+        Assert.Equal(new uint[] { 1, 2, 0, 0, 0 }, user._MyTeams._BattleTeam);
+        Assert.Equal(new[] { "Hook", "Shark" }, user._BountyHunters.GetBountyMonstersInDungeon(4001).Select(m => m.monsterData.name));
+        Assert.Equal(MISSION_REWARD.EQUIPMENT, user._BountyHunters.GetBountyBoxesInDungeon(4001)[1].rewardData.rewardType);
+        Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - user._ClientTime, 0, 60);
 
         GameObject shop = InterfaceManager.ToggleInterface<ShopInterface>(true).gameObject;
         shop.SendMessage("OnFailedToLobby", null);
@@ -82,7 +56,7 @@ public class StartTests : IDisposable
         Assert.True(Shown<AccountInterface>() && !Shown<LobbyInterface>() && !Shown<ShopInterface>());
         Submit("bob");
         Assert.True(StepUntil(Shown<LobbyInterface>));
-        Assert.Equal(2, FriendManager._Get.userData._MyHeros.Count);
+        Assert.Equal(5, FriendManager._Get.userData._MyHeros.Count);
 
         Frame.Reset();
         AndroidDevice._Account = "dave";
@@ -124,13 +98,12 @@ public class StartTests : IDisposable
         sdk.Pay("Gem", 3, 2, paid => got = paid);
         Frame.Step();
         Assert.True(got.Get<bool>("result"));
-        sdk.SubmitRoleInfo("1", "S1", "7", "dave", "3");
         sdk.Logout(nothing => got = nothing);
         Frame.Step();
         Assert.Null(got);
         sdk.SwitchAccount();
         Assert.True(StepUntil(Shown<LobbyInterface>));
-        Assert.Equal(new[] { "SetUnityListener AppManager", "Login ", "Login ", "Pay Gem,3,S1,2", "Pay Gem,3,S1,2", "SubmitRoleInfo 1,S1,7,dave,3", "Logout ", "ChangeAccount " },
+        Assert.Equal(new[] { "SetUnityListener AppManager", "Login ", "Login ", "Pay Gem,3,S1,2", "Pay Gem,3,S1,2", "Logout ", "ChangeAccount ", "SubmitRoleInfo 1,Harbor,7,Captain,3" },
             log.Where(m => m.StartsWith("[device] ")).Select(m => m.Substring(9)));
         Assert.Contains("[game] Switch account PlatformAcc:dave", log);
     }

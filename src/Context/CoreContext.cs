@@ -44,8 +44,8 @@ namespace Game.Context
         }
 
         /// <summary>
-        /// Signs the platform account in to the game server, reads the player's first pages of data afresh and
-        /// shows the lobby.
+        /// Signs the platform account in to the game server and submits the role to the platform; reads every
+        /// page of heroes, then of equipment, then the fragments, builds the teams and shows the lobby.
         /// </summary>
         public void SignIn(string platformAccount, string token)
         {
@@ -58,11 +58,45 @@ namespace Game.Context
                 {
                     UserData user = GlobalMonoSingleton<FriendManager>._Get.userData;
                     Hashtable baseInfo = message.Get<Hashtable>("data");
+                    GlobalMonoSingleton<AppManager>._Get.GetComponent<PlatformSDK>().SubmitRoleInfo(GlobalConfigs._LastServerID.ToString(),
+                        baseInfo.Get<string>("ServerName"), baseInfo.Get<string>("RoleID"), baseInfo.Get<string>("RoleName"), baseInfo.Get<string>("RoleLevel"));
                     user._MyHeros.ReadBaseInfo(baseInfo);
                     user._MyEquipments.ReadBaseInfo(baseInfo);
-                    user._MyHeros.RequestHeroInfo(0, heroes => user._MyEquipments.RequestEquipmentInfo(equipments =>
-                        user._MyFragments.RequestFragments(() => InterfaceManager.ToggleInterface<LobbyInterface>(true))));
+                    user._BountyHunters.ReadBaseInfo(baseInfo);
+                    user._ClientTime = baseInfo.Get<uint>("Time");
+                    ReadPages(read => user._MyHeros.RequestHeroInfo(0, read), () => ReadPages(user._MyEquipments.RequestEquipmentInfo, () =>
+                        user._MyFragments.RequestFragments(() =>
+                        {
+                            foreach (ArrayList slots in baseInfo.Get<ArrayList>("Teams"))
+                            {
+                                var team = user._MyTeams.CreateTeam();
+                                for (int i = 0; i < slots.Count; i++)
+                                {
+                                    team[i] = slots.Get<uint>(i);
+                                }
+                            }
+                            user._MyTeams.SetBattleTeam(baseInfo.Get<int>("BattleTeam"));
+                            InterfaceManager.ToggleInterface<LobbyInterface>(true);
+                        })));
                 })));
+        }
+
+        /// <summary>
+        /// Requests page after page until one brings nothing new, then calls onOver.
+        /// </summary>
+        static void ReadPages(Action<Action<int>> request, Action onOver)
+        {
+            request(count =>
+            {
+                if (count > 0)
+                {
+                    ReadPages(request, onOver);
+                }
+                else
+                {
+                    onOver();
+                }
+            });
         }
 
         public void SwitchAccount(string platformAccount, string token)

@@ -26,7 +26,7 @@ public class GameServer
         commands = new Dictionary<string, Func<JsonNode, JsonObject>>
         {
             ["GetBaseInfo"] = request => BaseInfo(),
-            ["Login"] = request => BaseInfo(),
+            ["Login"] = request => SignIn(),
             ["GetHeroInfo"] = HeroPage,
             ["GetEquipmentInfo"] = EquipmentPage,
             ["GetInfo"] = Info,
@@ -90,6 +90,17 @@ public class GameServer
             ["HeroNum"] = Rows("Heroes").Count(),
             ["EquipMentInBagNum"] = Rows("Equipments").Count(item => (int)item["BUID"] == 0),
         };
+    }
+
+    /// <summary>The base info with the player's teams, bounty missions and role, the server's name and its time in
+    /// seconds since 1970.</summary>
+    JsonObject SignIn()
+    {
+        var answer = BaseInfo();
+        foreach (var key in new[] { "Teams", "BattleTeam", "BountyMonsters", "BountyBoxes", "ServerName", "RoleID", "RoleName", "RoleLevel" })
+            answer[key] = player[key]?.DeepClone();
+        answer["Time"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        return answer;
     }
 
     /// <summary>Heroes by level (sort type 0) or strengthen level (1), highest first; an empty page has no data.</summary>
