@@ -56,7 +56,10 @@ public class BossTests
         Frame.Run(3.1f);
         Assert.Equal(new Vector3(100f, 0f, 10f), boss.GetPosition());
         Assert.Null(boss._Target);
+        // Fade out 0.5 s, then fade in 1 s, then the 1.5 s prompt.
         Frame.Run(2.8f);
+        Assert.False(LevelManager._IsLevelControlEnable);
+        Frame.Run(0.3f);
         Assert.True(LevelManager._IsLevelControlEnable);
         Assert.Same(player, boss._Target);
         Assert.Same(player.transform, camera._Target);
@@ -101,7 +104,7 @@ public class BossTests
         {
             Enter();
             Assert.Equal(new Vector3(100f, 0f, 10f), Find("Ship").GetPosition());
-            Frame.Run(2.8f);
+            Frame.Run(3.1f);
             Assert.True(LevelManager._IsLevelControlEnable);
         }
         finally

@@ -20,10 +20,11 @@ namespace Game.Context
         public uint _PrevLevelID;
 
         /// <summary>
-        /// Enters the level with the id; LevelManager creates the controller that runs it.
+        /// Enters the level with the id, the menu screens hidden; LevelManager creates the controller that runs it.
         /// </summary>
         public void EnterLevel(uint levelId)
         {
+            InterfaceManager.PopInterface<LobbyInterface>().Show(false);
             _CurrentLevelID = levelId;
             LevelManager.CreateLevel(levelId);
         }

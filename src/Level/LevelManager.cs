@@ -26,7 +26,7 @@ public static class LevelManager
     }
 
     /// <summary>
-    /// Leaves the level being played, if any.
+    /// Leaves the level being played, if any, with its start prompt and its music.
     /// </summary>
     public static void DestroyLevel()
     {
@@ -36,5 +36,7 @@ public static class LevelManager
             _CurrentLevel = null;
         }
         _IsLevelControlEnable = false;
+        InterfaceManager.ShowInterface<StartPromptInterface>(false);
+        GlobalMonoSingleton<AudioManager>._Get.StopBGM();
     }
 }
