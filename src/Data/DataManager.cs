@@ -83,6 +83,11 @@ namespace Game.Data
             return Find(levels, id);
         }
 
+        public ICollection<LevelData> GetLevelDatas()
+        {
+            return levels.Values;
+        }
+
         public BossLevelData GetBossLevelDataFromCategory(BOSS_TYPE type)
         {
             return Find(bossLevels, (uint)type);

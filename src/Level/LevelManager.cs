@@ -21,6 +21,7 @@ public static class LevelManager
         GeneralUtils.Assert(null != data, "No level with id " + levelId);
         _CurrentId = levelId;
         InterfaceManager.ShowInterface<StartPromptInterface>(false);
+        InterfaceManager.ShowInterface<LevelEndInterface>(false);
         _CurrentLevel = (LevelController)new GameObject(data.controller).AddComponent(Type.GetType(data.controller));
         _CurrentLevel.Init();
     }
