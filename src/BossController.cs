@@ -304,6 +304,18 @@ public class BossController : LevelController
 		return position;
 	}
 
+	/// <summary>
+	/// Each strike on the boss earns its damage in points.
+	/// </summary>
+	protected override void Strike(ObjectInstance target, int damage)
+	{
+		base.Strike(target, damage);
+		if (target == boss)
+		{
+			AddScore(damage);
+		}
+	}
+
 	public void AddScore(int val)
 	{
 		currentScore += val;

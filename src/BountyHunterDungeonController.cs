@@ -236,6 +236,23 @@ public class BountyHunterDungeonController : DungeonController
 		}
 	}
 
+	/// <summary>
+	/// A struck chest is opened, and goes once its reward window closes.
+	/// </summary>
+	protected override void Strike(ObjectInstance target, int damage)
+	{
+		Chest chest = target as Chest;
+		if (null == chest)
+		{
+			base.Strike(target, damage);
+			return;
+		}
+		KillChest(chest, delegate
+		{
+			UnityUtils.Destroy(chest._CachedGameObject);
+		});
+	}
+
 	private void CreateBountyBox(int index, int groupIndex, AreaInfo info)
 	{
 		MonsterData monsterData = info.monsterData;

@@ -60,6 +60,7 @@ public class DungeonController : LevelController
     {
         Transform start = GameObject.Find(dungeon.startPoint).transform;
         CreatePlayers(start.position, start.rotation);
+        CreateAttackTargetEfx();
         EnterArea(1);
         InterfaceManager.DispatchEvent("Activate.Start", HashParameters.Build("onComplete", (System.Action)delegate
         {

@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Runs a level: loads its map, preloads its assets, then creates it; while it executes, DoUpdate runs
-/// each frame until the state turns to SUCCEED or FAILED, which calls DoSucceed or DoFailed once.
+/// each frame until the state turns to SUCCEED or FAILED, which calls DoSucceed or DoFailed once. While the
+/// player has control, the controlled actor strikes the touched attack target at a steady rate until it dies.
 /// </summary>
 public class LevelController : MonoExtension
 {
@@ -20,6 +21,14 @@ public class LevelController : MonoExtension
     private ParticleInstance attackTargetFx;
     private bool timing;
     private float totalTime;
+    private const float strikeInterval = 0.25f;
+    private ObjectInstance attackTarget;
+    private float strikeTime;
+
+    public Actor _ControlledActor
+    {
+        get { return controlledActor; }
+    }
 
     public virtual void Init()
     {
@@ -95,6 +104,37 @@ public class LevelController : MonoExtension
         {
             DoUpdate();
         }
+        if (LevelManager._IsLevelControlEnable && null != attackTarget && (strikeTime += Time.deltaTime) >= strikeInterval)
+        {
+            strikeTime = 0f;
+            Strike(attackTarget, controlledActor.GetComponent<PropertyComponent>()._Attack);
+            Actor enemy = attackTarget as Actor;
+            if (null == enemy || enemy.IsDead())
+            {
+                SetAttackTarget(null);
+            }
+        }
+    }
+
+    /// <summary>
+    /// A touched enemy or chest becomes the attack target while the player has control; the player's own
+    /// heroes are not struck.
+    /// </summary>
+    public void SetAttackTarget(ObjectInstance target)
+    {
+        if (LevelManager._IsLevelControlEnable && (null == target || target._CachedGameObject.tag != Constant._Tag_Player))
+        {
+            attackTarget = target;
+            SetTargetEnemy(target);
+        }
+    }
+
+    /// <summary>
+    /// The controlled actor strikes the target for the damage; an actor loses that many hit points.
+    /// </summary>
+    protected virtual void Strike(ObjectInstance target, int damage)
+    {
+        ((Actor)target).GetComponent<PropertyComponent>().Damage(damage);
     }
 
     protected void StartTimeCount()
@@ -176,9 +216,9 @@ public class LevelController : MonoExtension
     }
 
     /// <summary>
-    /// Shows the attack mark on the enemy, or hides it for none.
+    /// Shows the attack mark on the enemy or chest, or hides it for none.
     /// </summary>
-    protected void SetTargetEnemy(Actor enemy)
+    protected void SetTargetEnemy(ObjectInstance enemy)
     {
         Mark(attackTargetFx, null == enemy ? null : enemy._CachedTransform);
     }

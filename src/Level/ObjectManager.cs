@@ -6,7 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Loads the assets a level names and makes its objects. Actors and effects are blank placeholder
-/// objects, so asset bundles play no part; an effect can be made only once its asset has been preloaded.
+/// objects with a collider for touches, so asset bundles play no part; an effect can be made only once its
+/// asset has been preloaded.
 /// </summary>
 public class ObjectManager : TSingleton<ObjectManager>
 {
@@ -40,6 +41,7 @@ public class ObjectManager : TSingleton<ObjectManager>
     public T CreateActor<T>(uint id, Vector3 position, Quaternion rotation) where T : Actor
     {
         T actor = new GameObject("Actor_" + id).AddComponent<T>();
+        actor._CachedGameObject.AddComponent<BoxCollider>();
         actor._CachedTransform.position = position;
         actor._CachedTransform.rotation = rotation;
         return actor;
@@ -48,6 +50,7 @@ public class ObjectManager : TSingleton<ObjectManager>
     public Chest CreateChest(int id, Vector3 position, Quaternion rotation)
     {
         Chest chest = new GameObject("Chest_" + id).AddComponent<Chest>();
+        chest._CachedGameObject.AddComponent<BoxCollider>();
         chest._CachedTransform.position = position;
         chest._CachedTransform.rotation = rotation;
         return chest;
