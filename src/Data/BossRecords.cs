@@ -90,10 +90,15 @@ namespace Game.Data
         public List<uint> acIdList;
     }
 
+    /// <summary>
+    /// A hazard: how long it lasts, and the damage it does within its radius.
+    /// </summary>
     public class GimmickData
     {
         public uint id;
         public float lifeTime;
+        public int damage;
+        public float radius;
     }
 
     public class BossAreaAttackData

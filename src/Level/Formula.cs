@@ -31,8 +31,15 @@ public static class Formula
 
     public static void ApplyEndlessProperty(ref PropertyComponent component, int round)
     {
-        float rate = 1f + _EndlessRoundGrowth * (round - 1);
-        component._HP = Mathf.FloorToInt(component._HP * rate);
-        component._Attack = Mathf.FloorToInt(component._Attack * rate);
+        component._HP = ApplyEndless(component._HP, round);
+        component._Attack = ApplyEndless(component._Attack, round);
+    }
+
+    /// <summary>
+    /// The value grown by the round: round 3 doubles it.
+    /// </summary>
+    public static int ApplyEndless(int value, int round)
+    {
+        return Mathf.FloorToInt(value * (1f + _EndlessRoundGrowth * (round - 1)));
     }
 }

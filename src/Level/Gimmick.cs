@@ -4,16 +4,19 @@ using Game.Data;
 using UnityEngine;
 
 /// <summary>
-/// A hazard the boss drops near the player, the same in every round. It lasts its life time, then
-/// hands itself to the Play callback.
+/// A hazard the boss drops near the player, its damage grown by the boss round as the helpers' properties
+/// are. During its life time it strikes the controlled actor once if that actor stands within its radius,
+/// then hands itself to the Play callback.
 /// </summary>
 public class Gimmick : MonoExtension
 {
     private GimmickData data;
+    private int damage;
 
     public void Init(GimmickData gimmickData, int round)
     {
         data = gimmickData;
+        damage = Formula.ApplyEndless(data.damage, round);
     }
 
     public void SetPosition(Vector3 position)
@@ -28,7 +31,17 @@ public class Gimmick : MonoExtension
 
     private IEnumerator Last(Action<Gimmick> onFinished)
     {
-        yield return new WaitForSeconds(data.lifeTime);
+        bool struck = false;
+        for (float t = 0f; t < data.lifeTime; t += Time.deltaTime)
+        {
+            Actor target = LevelManager._CurrentLevel._ControlledActor;
+            if (!struck && (target.GetPosition() - _CachedTransform.position).magnitude <= data.radius)
+            {
+                struck = true;
+                target.GetComponent<PropertyComponent>().Damage(damage);
+            }
+            yield return null;
+        }
         onFinished(this);
     }
 }
