@@ -25,8 +25,10 @@ public class DungeonController : LevelController
     {
         base.Init();
         LevelManager._IsLevelControlEnable = false;
-        // The bounty window has to exist before a bounty is won, as it listens for "Activate.BountyWindow".
+        // The bounty window and the name screen have to exist before a bounty is made or won, as they listen for
+        // "Activate.Name" and "Activate.BountyWindow".
         InterfaceManager.ShowInterface<BountyWindowInterface>(false);
+        InterfaceManager.ShowInterface<NameInterface>(false);
         dungeon = TSingleton<DataManager>._Get.GetDungeonData(LevelManager._CurrentId);
         LoadLevel(dungeon.levelBundle, dungeon.levelNameIndex, true);
         foreach (MonsterData monsterData in dungeon.areas)
