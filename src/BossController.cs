@@ -52,6 +52,14 @@ public class BossController : LevelController
 		}
 	}
 
+	public BossLevelData _BossLevel
+	{
+		get
+		{
+			return bossLevel;
+		}
+	}
+
 	public override void Init()
 	{
 		base.Init();

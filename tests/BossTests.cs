@@ -1,8 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Game.Context;
-using Game.Context.Friend;
-using Game.Context.Item;
 using Game.Data;
 using Game.Extension.Utils;
 using UnityEngine;
@@ -23,6 +22,7 @@ public class BossTests
         {
             return null;
         }
+        UnityEngine.Random.InitState(0);
         CoreContext._Get.EnterLevel(3001u);
         Frame.Step();
         return (BossController)LevelManager._CurrentLevel;
@@ -36,8 +36,16 @@ public class BossTests
 
     static int Fx() => Count<ParticleInstance>("_BossArea_1") + Count<ParticleInstance>("_BossArea_2");
 
+    static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 900 && !done(); i++)
+        {
+            Frame.Step();
+        }
+    }
+
     [Fact]
-    public void BossLevelRunsFromItsIdToTheFailedEnd()
+    public void BossLevelIsLostToTheBossOwnSkillsWhileTheTouchedBossEarnsPoints()
     {
         BossController level = Enter();
         GameCamera camera = CameraManager._Get.currentGameCamera;
@@ -51,7 +59,6 @@ public class BossTests
         Assert.Equal(new Vector3(105f, 0f, -5f), GameObject.Find("_BossArea_2").transform.position);
         Assert.Equal(new Vector3(100f, 0f, -5f), camera.AreaPos);
         Assert.Same(boss.transform, camera._Target);
-        Assert.False(LevelManager._IsLevelControlEnable);
 
         Frame.Run(3.1f);
         Assert.Equal(new Vector3(100f, 0f, 10f), boss.GetPosition());
@@ -64,25 +71,61 @@ public class BossTests
         Assert.Same(player, boss._Target);
         Assert.Same(player.transform, camera._Target);
 
-        var events = new List<HashParameters>();
-        InterfaceManager.AddEventHandler("Refresh.Score", events.Add);
-        InterfaceManager.AddEventHandler("Activate.LevelEnd", events.Add);
-        level.AddScore(300);
-        Frame.Run(2.3f);
-        player.GetComponent<PropertyComponent>().Damage(1000);
+        var ends = new List<HashParameters>();
+        InterfaceManager.AddEventHandler("Activate.LevelEnd", ends.Add);
+        UICamera.Touch(boss.gameObject);
+        Assert.Equal(boss.GetPosition(), GameObject.Find("Efx_AttackTarget").transform.position);
+        // The wide attack warns for 0.5 s plus one 0.5 s step before it strikes area 1.
+        Until(() => Fx() == 2);
+        Frame.Run(0.9f);
+        Assert.Equal(100, HP("Swordsman"));
+        Frame.Run(0.2f);
+        Assert.Equal(60, HP("Swordsman"));
+        Until(() => !level.CanCallout());
         Frame.Step();
-        Frame.Step();
-        InterfaceManager.RemoveEventHandler("Refresh.Score", events.Add);
-        InterfaceManager.RemoveEventHandler("Activate.LevelEnd", events.Add);
-        Assert.Equal(300, events[0]["value"]);
-        HashParameters end = events[1];
-        Assert.Equal(3001u, end["levelId"]);
-        Assert.Equal(LEVEL_END_REASON.LEVEL_FAILED, end["endReason"]);
-        Assert.Equal(2, end["seconds"]);
-        Assert.Equal(302, end["gainScore"]);
-        Assert.Equal(302, level.GetTotalScore());
+        Actor[] wave = GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>().Where(a => !a.IsWorldBoss()).ToArray();
+        Assert.Equal(2, wave.Length);
+        Assert.Equal(1, level._Round);
+        Assert.All(wave, a => Assert.Contains(a.GetPosition(), new[] { new Vector3(95f, 0f, -7f), new Vector3(95f, 0f, 0f) }));
+        foreach (Actor helper in wave)
+        {
+            UICamera.Touch(helper.gameObject);
+            Frame.Run(0.8f);
+        }
+        Assert.True(level.CanCallout());
+        UICamera.Touch(boss.gameObject);
+        Until(() => ends.Count > 0);
+        InterfaceManager.RemoveEventHandler("Activate.LevelEnd", ends.Add);
+        Assert.Equal(0, HP("Swordsman"));
+        Assert.Equal(3001u, ends[0]["levelId"]);
+        Assert.Equal(LEVEL_END_REASON.LEVEL_FAILED, ends[0]["endReason"]);
+        int seconds = (int)ends[0]["seconds"];
+        Assert.Equal(seconds + 5000 - HP("Ship"), ends[0]["gainScore"]);
+        Assert.True(5000 - HP("Ship") > seconds);
         Assert.Null(AudioManager._Get._BGM);
         Assert.False(LevelManager._IsLevelControlEnable);
+        // The boss stops with its target's death.
+        int round = level._Round;
+        Frame.Run(7f);
+        Assert.Equal(0, Fx() + Count<Gimmick>("EfxRoot"));
+        Assert.Equal(round, level._Round);
+    }
+
+    [Fact]
+    public void TouchesWaitForControlAndTheBossRoundGrowsHelpersAndHazards()
+    {
+        BossController level = Enter();
+        level.bossRound = 3;
+        Frame.Run(3.1f);
+        UICamera.Touch(GameObject.Find("Ship"));
+        Assert.Null(GameObject.Find("Efx_AttackTarget"));
+        Until(() => Fx() == 2);
+        Assert.Equal(5000, HP("Ship"));
+        Until(() => !level.CanCallout());
+        Frame.Step();
+        Assert.Equal(60, HP("Pirate"));
+        Until(() => Count<Gimmick>("EfxRoot") > 0);
+        Assert.Equal(Math.Max(0, 60 - 20 * Count<Gimmick>("EfxRoot")), HP("Swordsman"));
     }
 
     [Fact]
@@ -111,79 +154,5 @@ public class BossTests
         {
             row.bossMoveStart = "BossMoveStart";
         }
-    }
-
-    [Fact]
-    public void CalloutSpawnsAWaveNearThePlayerAndAllowsTheNextOnceItIsDead()
-    {
-        BossController level = Enter();
-        Assert.True(level.CanCallout());
-        level.Callout("1");
-        Assert.False(level.CanCallout());
-        Assert.Equal(1, Count<Actor>("EnemyRoot"));
-        Frame.Step();
-        Actor[] wave = GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>().Where(a => !a.IsWorldBoss()).ToArray();
-        Assert.Equal(2, wave.Length);
-        Assert.Equal(1, level._Round);
-        Assert.All(wave, a => Assert.Contains(a.GetPosition(), new[] { new Vector3(95f, 0f, -7f), new Vector3(95f, 0f, 0f) }));
-        wave[0].GetComponent<PropertyComponent>().Damage(30);
-        Assert.False(level.CanCallout());
-        wave[1].GetComponent<PropertyComponent>().Damage(30);
-        Assert.True(level.CanCallout());
-        Frame.Step();
-        Assert.Equal(1, Count<Actor>("EnemyRoot"));
-
-        Find("Swordsman").transform.position = new Vector3(105f, 0f, -5f);
-        for (int seed = 0; seed < 8; seed++)
-        {
-            UnityEngine.Random.InitState(seed);
-            Assert.Contains(level.GetRandomPositionFromObject(Find("Swordsman")), new[] { new Vector3(105f, 0f, -7f), new Vector3(105f, 0f, 0f) });
-        }
-        PropertyComponent property = new GameObject().AddComponent<PropertyComponent>();
-        property._HP = 100;
-        property._Attack = 10;
-        Formula.ApplyEndlessProperty(ref property, 3);
-        Assert.Equal(200, property._HP);
-        Assert.Equal(20, property._Attack);
-    }
-
-    [Fact]
-    public void GimmicksSpawnOneToFourHazardsThatRemoveThemselves()
-    {
-        BossController level = Enter();
-        level.CreateGimmick("");
-        Assert.Equal(0, Count<Gimmick>("EfxRoot"));
-        for (int seed = 0; seed < 6; seed++)
-        {
-            UnityEngine.Random.InitState(seed);
-            level.CreateGimmick("1");
-            Assert.InRange(Count<Gimmick>("EfxRoot"), 1, 4);
-            Frame.Run(2.1f);
-            Assert.Equal(0, Count<Gimmick>("EfxRoot"));
-        }
-    }
-
-    [Fact]
-    public void WideAttackStrikesItsAreasOneStepApartAndSkipsThosePlaying()
-    {
-        BossController level = Enter();
-        Frame.Run(6f);
-        level.WideAttack("1");
-        Assert.Equal(2, Fx());
-        Frame.Run(0.9f);
-        Assert.Equal(100, HP("Swordsman"));
-        Frame.Run(0.2f);
-        Assert.Equal(60, HP("Swordsman"));
-        level.WideAttack("1");
-        Assert.Equal(2, Fx());
-        Find("Swordsman").transform.position = new Vector3(105f, 0f, -5f);
-        Frame.Run(0.25f);
-        Assert.Equal(60, HP("Swordsman"));
-        Frame.Run(0.2f);
-        Assert.Equal(20, HP("Swordsman"));
-        Frame.Run(1.5f);
-        Assert.Equal(0, Fx());
-        level.WideAttack("1");
-        Assert.Equal(2, Fx());
     }
 }

@@ -27,6 +27,9 @@ namespace Game.Data
         public string bossMoveStart;
         public string bossMoveEnd;
         public int cameraId;
+        /// <summary>The boss's skills, used in turn one interval apart: its wide attack, its helper wave and its hazard.</summary>
+        public string wideAttackId, calloutId, gimmickId;
+        public float skillInterval;
     }
 
     /// <summary>
