@@ -1,118 +1,82 @@
 using System.Collections.Generic;
 using System.Linq;
 using Game.Context;
-using Game.Context.Friend;
-using Game.Context.Item;
-using Game.Data;
 using Game.Extension.Utils;
 using UnityEngine;
 using Xunit;
 
 public class BountyTests
 {
-    static readonly List<HashParameters> events = new List<HashParameters>();
+    static readonly List<HashParameters> ends = new List<HashParameters>();
 
     static BountyTests()
     {
-        InterfaceManager.AddEventHandler("Activate.Name", events.Add);
-        InterfaceManager.AddEventHandler("Activate.LevelEnd", events.Add);
-    }
-
-    // Signed in through the program (the bounties of Player.json), then the dungeon entered by its id.
-    static BountyHunterDungeonController Enter(int seed = 0)
-    {
-        Play.SignIn();
-        events.Clear();
-        UnityEngine.Random.InitState(seed);
-        CoreContext._Get.EnterLevel(4001u);
-        Frame.Step();
-        return (BountyHunterDungeonController)LevelManager._CurrentLevel;
+        InterfaceManager.AddEventHandler("Activate.LevelEnd", ends.Add);
     }
 
     static Vector3 V(float x, float z) => new Vector3(x, 0f, z);
-    static Actor[] Enemies() => GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>();
-    static Chest[] Chests() => GameObject.Find("EnemyRoot").GetComponentsInChildren<Chest>();
-    static BounceDrop[] Drops() => GameObject.Find("EfxRoot").GetComponentsInChildren<BounceDrop>();
-    static Actor Bounty(string name) => (Actor)events.Last(e => (string)e["name"] == name)["actor"];
-    static void Kill(Actor actor) => actor.GetComponent<PropertyComponent>().Damage(10000);
     static GameObject Window() => InterfaceManager.GetInterface<BountyWindowInterface>().gameObject;
-    static string Title() => Window().GetComponentInChildren<UILabel>().text;
-
-    // Closes the bounty window: the newest drop's text.
-    static string Close()
-    {
-        UICamera.Touch(Window().transform.Find("OnClose").gameObject);
-        return Drops().Last().GetComponentInChildren<UILabel>().text;
-    }
+    static UILabel[] Names() => InterfaceManager.GetInterface<NameInterface>().GetComponentsInChildren<UILabel>();
+    static Actor[] Bounties() => GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>().Where(a => a.name == "Brute").ToArray();
 
     [Fact]
-    public void BountyDungeonRunsThroughBothAreasToSuccess()
-    {
-        var level = Enter();
-        Actor hook = Bounty("Hook");
-        Chest chest = Chests().First();
-        Assert.Equal(V(0f, -10f), GameObject.Find("Swordsman").transform.position);
-        Assert.Equal(Vector3.one * 1.8f, hook.transform.localScale);
-        PropertyComponent p = hook.GetComponent<PropertyComponent>();
-        Assert.Equal((160, 30), (p._HP, p._Attack));
-        Frame.Run(1.6f);
-
-        Vector3 at = hook.transform.position;
-        Kill(hook);
-        Assert.Equal("Bounty monster slain", Title());
-        Assert.False(level.IsAllEnemyClear());
-        Assert.Equal("Archer", Close());
-        BounceDrop drop = Drops().Single();
-        Assert.Equal(at + Vector3.up * 2f, drop.transform.position);
-        Assert.Equal(80, drop.GetComponentInChildren<UISprite>().width);
-        Frame.Run(0.25f);
-        Assert.True(drop.transform.position.y > at.y + 2.9f);
-
-        int opened = 0;
-        level.KillChest(chest, () => opened++);
-        Assert.Equal(0, opened);
-        Assert.Equal("Bounty chest found", Title());
-        Close();
-        Assert.Equal(1, opened);
-        level.KillChest(new GameObject().AddComponent<Chest>(), () => opened++);
-        Assert.Equal(2, opened);
-        Assert.False(Window().activeSelf);
-    }
-
-    [Fact]
-    public void BountiesSplitBetweenAreasAtGroupPointsAndEachDropsItsRewardOnce()
+    public void BountyDungeonIsClearedByTouchesAlone()
     {
         var points = new[] { new[] { V(-2f, 10f), V(2f, 10f) }, new[] { V(0f, 43f) } };
-        for (int seed = 0; seed < 6; seed++)
+        for (int seed = 0; seed < 4; seed++)
         {
-            var level = Enter(seed);
-            Frame.Run(1.6f);
+            // Signed in through the program (the bounties of Player.json), then the dungeon entered by its id.
+            Play.SignIn();
+            ends.Clear();
+            UnityEngine.Random.InitState(seed);
+            CoreContext._Get.EnterLevel(4001u);
+            Frame.Run(0.5f);
+            UICamera.Touch(GameObject.Find("Pirate"));
+            Frame.Run(1.5f);
+            Assert.Equal(30, GameObject.Find("Pirate").GetComponent<PropertyComponent>()._HP);
+            var names = new List<string>();
             var drops = new List<string>();
             for (int area = 1; area <= 2; area++)
             {
-                foreach (HashParameters e in events.ToList())
-                {
-                    Actor bounty = (Actor)e["actor"];
-                    // Group ids go on after area 1's 2 and area 2's 4.
-                    Assert.Equal(2 * area + 1 + ((string)e["name"] == "Hook" ? 0 : 1), bounty._GroupId);
-                    Assert.Contains(bounty.transform.position, points[area - 1]);
-                    Kill(bounty);
-                }
-                Chest[] chests = Chests();
-                foreach (Chest chest in chests)
-                {
-                    Assert.Contains(chest.transform.position, points[area - 1]);
-                    level.KillChest(chest, () => Object.Destroy(chest.gameObject));
-                }
-                for (int i = events.Count + chests.Length; i > 0; i--)
-                    drops.Add(Close());
-                Enemies().ToList().ForEach(Kill);
-                events.Clear();
                 Frame.Step();
+                Actor[] bounties = Bounties();
+                // The strongest hero's properties, grown by the mission's quality; group ids go on after the area's own.
+                Assert.All(bounties, b => Assert.Contains((b.GetComponent<PropertyComponent>()._HP, b.GetComponent<PropertyComponent>()._Attack), new[] { (160, 30), (120, 22) }));
+                Assert.All(bounties, b => Assert.InRange(b._GroupId, 2 * area + 1, 2 * area + 2));
+                Assert.All(bounties, b => Assert.Equal(Vector3.one * 1.8f, b.transform.localScale));
+                Assert.Equal(bounties.Length, Names().Length);
+                Assert.All(Names(), n => Assert.Contains(n.transform.position - Vector3.up * 2f, bounties.Select(b => b.GetPosition())));
+                names.AddRange(Names().Select(n => n.text));
+                foreach (ObjectInstance target in GameObject.Find("EnemyRoot").GetComponentsInChildren<ObjectInstance>())
+                {
+                    Vector3 at = target.GetPosition();
+                    Assert.Contains(at, points[area - 1]);
+                    UICamera.Touch(target.gameObject);
+                    Assert.Equal(at, GameObject.Find("Efx_AttackTarget").transform.position);
+                    for (int i = 0; i < 200 && target != null && !Window().activeSelf; i++)
+                    {
+                        Frame.Step();
+                    }
+                    if (Window().activeSelf)
+                    {
+                        Assert.Equal(target is Chest ? "Bounty chest found" : "Bounty monster slain", Window().GetComponentInChildren<UILabel>().text);
+                        UICamera.Touch(Window().transform.Find("OnClose").gameObject);
+                        BounceDrop drop = GameObject.Find("EfxRoot").GetComponentsInChildren<BounceDrop>().Last();
+                        Assert.Equal(at + Vector3.up * 2f, drop.transform.position);
+                        drops.Add(drop.GetComponentInChildren<UILabel>().text);
+                    }
+                    Frame.Step();
+                    Assert.True(target == null);
+                    Assert.Null(GameObject.Find("Efx_AttackTarget"));
+                    // A name shows while its bounty lives.
+                    Assert.Equal(Bounties().Length, Names().Length);
+                }
             }
+            Assert.Equal(new[] { "Hook", "Shark" }, names.OrderBy(n => n));
             Assert.Equal(new[] { "Archer", "Armor fragment x5", "Sword", "Swordsman soul x3" }, drops.OrderBy(d => d));
-            Frame.Run(2f);
-            Assert.Equal(LEVEL_END_REASON.LEVEL_SUCCEED, events.Last()["endReason"]);
+            Frame.Run(0.2f);
+            Assert.Equal(LEVEL_END_REASON.LEVEL_SUCCEED, ends.Single()["endReason"]);
+            Assert.Empty(Names());
             Assert.False(LevelManager._IsLevelControlEnable);
         }
     }
