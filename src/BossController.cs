@@ -52,6 +52,14 @@ public class BossController : LevelController
 		}
 	}
 
+	public BossLevelData _BossLevel
+	{
+		get
+		{
+			return bossLevel;
+		}
+	}
+
 	public override void Init()
 	{
 		base.Init();
@@ -302,6 +310,18 @@ public class BossController : LevelController
 			position.z = 0f;
 		}
 		return position;
+	}
+
+	/// <summary>
+	/// Each strike on the boss earns its damage in points.
+	/// </summary>
+	protected override void Strike(ObjectInstance target, int damage)
+	{
+		base.Strike(target, damage);
+		if (target == boss)
+		{
+			AddScore(damage);
+		}
 	}
 
 	public void AddScore(int val)

@@ -27,6 +27,9 @@ namespace Game.Data
         public string bossMoveStart;
         public string bossMoveEnd;
         public int cameraId;
+        /// <summary>The boss's skills, used in turn one interval apart: its wide attack, its helper wave and its hazard.</summary>
+        public string wideAttackId, calloutId, gimmickId;
+        public float skillInterval;
     }
 
     /// <summary>
@@ -90,10 +93,15 @@ namespace Game.Data
         public List<uint> acIdList;
     }
 
+    /// <summary>
+    /// A hazard: how long it lasts, and the damage it does within its radius.
+    /// </summary>
     public class GimmickData
     {
         public uint id;
         public float lifeTime;
+        public int damage;
+        public float radius;
     }
 
     public class BossAreaAttackData
