@@ -71,8 +71,6 @@ public class BossTests
         Assert.Same(player, boss._Target);
         Assert.Same(player.transform, camera._Target);
 
-        var ends = new List<HashParameters>();
-        InterfaceManager.AddEventHandler("Activate.LevelEnd", ends.Add);
         UICamera.Touch(boss.gameObject);
         Assert.Equal(boss.GetPosition(), GameObject.Find("Efx_AttackTarget").transform.position);
         // The wide attack warns for 0.5 s plus one 0.5 s step before it strikes area 1.
@@ -94,13 +92,12 @@ public class BossTests
         }
         Assert.True(level.CanCallout());
         UICamera.Touch(boss.gameObject);
-        Until(() => ends.Count > 0);
-        InterfaceManager.RemoveEventHandler("Activate.LevelEnd", ends.Add);
+        Until(Play.Shown<LevelEndInterface>);
+        Func<string, string> end = label => GameObject.Find(label).GetComponent<UILabel>().text;
         Assert.Equal(0, HP("Swordsman"));
-        Assert.Equal(3001u, ends[0]["levelId"]);
-        Assert.Equal(LEVEL_END_REASON.LEVEL_FAILED, ends[0]["endReason"]);
-        int seconds = (int)ends[0]["seconds"];
-        Assert.Equal(seconds + 5000 - HP("Ship"), ends[0]["gainScore"]);
+        Assert.Equal("Defeat", end("Reason"));
+        int seconds = int.Parse(end("Seconds").TrimEnd('s'));
+        Assert.Equal(seconds + 5000 - HP("Ship"), int.Parse(end("Score")));
         Assert.True(5000 - HP("Ship") > seconds);
         Assert.Null(AudioManager._Get._BGM);
         Assert.False(LevelManager._IsLevelControlEnable);

@@ -7,13 +7,6 @@ using Xunit;
 
 public class BountyTests
 {
-    static readonly List<HashParameters> ends = new List<HashParameters>();
-
-    static BountyTests()
-    {
-        InterfaceManager.AddEventHandler("Activate.LevelEnd", ends.Add);
-    }
-
     static Vector3 V(float x, float z) => new Vector3(x, 0f, z);
     static GameObject Window() => InterfaceManager.GetInterface<BountyWindowInterface>().gameObject;
     static UILabel[] Names() => InterfaceManager.GetInterface<NameInterface>().GetComponentsInChildren<UILabel>();
@@ -27,7 +20,6 @@ public class BountyTests
         {
             // Signed in through the program (the bounties of Player.json), then the dungeon entered by its id.
             Play.SignIn();
-            ends.Clear();
             UnityEngine.Random.InitState(seed);
             CoreContext._Get.EnterLevel(4001u);
             Frame.Run(0.5f);
@@ -75,7 +67,7 @@ public class BountyTests
             Assert.Equal(new[] { "Hook", "Shark" }, names.OrderBy(n => n));
             Assert.Equal(new[] { "Archer", "Armor fragment x5", "Sword", "Swordsman soul x3" }, drops.OrderBy(d => d));
             Frame.Run(0.2f);
-            Assert.Equal(LEVEL_END_REASON.LEVEL_SUCCEED, ends.Single()["endReason"]);
+            Assert.Equal("Victory", GameObject.Find("Reason").GetComponent<UILabel>().text);
             Assert.Empty(Names());
             Assert.False(LevelManager._IsLevelControlEnable);
         }
