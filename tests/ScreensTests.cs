@@ -50,17 +50,18 @@ public class ScreensTests
             Touch(lobby, "On" + name);
             Equal("110.510", log + On(popup));
         }
-        var shops = new List<HashParameters>();
-        InterfaceManager.AddEventHandler("Activate.Shop", shops.Add);
+        string listed = "";
         foreach (string pair in "PVP PVPSelection,Shop,Embattle,Friendpoint Shop,BuyGameCount Shop,BuyVIP Shop,BuySolution Shop,BuyGold Shop,BuyDiamond Shop".Split(','))
         {
             Touch(lobby, "On" + pair.Split(' ')[0]);
             Transform screen = Screen(pair.Split(' ').Last());
             string log = On(screen, lobby);
+            listed += string.Concat(screen.GetComponentsInChildren<UIGridItem>().Where(i => i.index >= 0).OrderBy(i => i.index)
+                .Select(i => i.GetComponent<ShopGridItem>()._Data.id + ":" + On(i.transform.Find("Focus")) + " ")) + "|";
             Touch(screen, "OnReturnToLobby");
             Equal("1001", log + On(screen, lobby));
         }
-        Equal("RAIDSKEY DIAMOND ITEM SILVER DIAMOND 6", string.Join(" ", shops.Select(p => p["category"])) + " " + shops[2]["focusOn"]);
+        Equal("||||1:0 |15:1 16:1 17:0 |6:1 |11:0 |15:0 16:0 17:0 |", listed);
         Touch(lobby, "OnHide");
         int faded = 0;
         Call("FadeOutFromScene", new Action(() => faded++));

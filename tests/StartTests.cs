@@ -109,6 +109,22 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void AndroidShopBuysAVIPCardThroughPayAndShowsItUnpaid()
+    {
+        AndroidDevice._Account = "dave";
+        Boot(RuntimePlatform.Android);
+        Assert.True(StepUntil(Shown<LobbyInterface>));
+        UICamera.Touch(GameObject.Find("OnBuyVIP"));
+        UICamera.Touch(InterfaceManager.GetInterface<ShopInterface>().GetComponentsInChildren<ShopGridItem>()[1].gameObject);
+        Frame.Step();
+        Assert.Equal("Lifetime VIP card: not paid", GameObject.Find("Result").GetComponent<UILabel>().text);
+        UICamera.Touch(GameObject.Find("OnReturnToLobby"));
+        UICamera.Touch(GameObject.Find("OnBuySolution"));
+        UICamera.Touch(GameObject.Find("ShopGridItem(Clone)"));
+        Assert.Equal(new[] { "[device] Pay Lifetime VIP card,16,S1,1" }, log.Where(m => m.StartsWith("[device] Pay")));
+    }
+
+    [Fact]
     public void AndroidLoginFailuresRetryOrRestartAndBadAnswersAreLoggedAndIgnored()
     {
         GameObject boot = Boot(RuntimePlatform.Android);

@@ -40,6 +40,7 @@ namespace Game.Data
         Dictionary<uint, ActorPreloadData> actorPreloads = LoadTable<ActorPreloadData>("ActorPreload", row => row.id);
         Dictionary<uint, DungeonData> dungeons = LoadTable<DungeonData>("Dungeon", row => row.id);
         Dictionary<uint, ChestData> chests = LoadTable<ChestData>("Chest", row => (uint)row.id);
+        List<ShopItemData> shopItems = LoadRows<ShopItemData>("Shop");
         public ActorData GetActorData(uint id)
         {
             return Find(actors, id);
@@ -151,6 +152,14 @@ namespace Game.Data
         public ChestData GetChestData(int id)
         {
             return Find(chests, (uint)id);
+        }
+
+        /// <summary>
+        /// The shop's items of the category, in the table's order.
+        /// </summary>
+        public List<ShopItemData> GetShopItems(SHOP_ITEM_CATEGORY category)
+        {
+            return shopItems.FindAll(row => row.category == category);
         }
 
         /// <summary>

@@ -33,6 +33,18 @@ namespace Game.Data
         RAIDSKEY,
     }
 
+    /// <summary>
+    /// An item the shop sells in a category, priced in moneyType.
+    /// </summary>
+    public struct ShopItemData
+    {
+        public uint id;
+        public SHOP_ITEM_CATEGORY category;
+        public string name;
+        public SHOP_MONEY_TYPE moneyType;
+        public uint price;
+    }
+
     public enum SORT_CHARACTER_TYPE
     {
         SORTBY_LEVEL,
