@@ -62,5 +62,6 @@ public class PlatformSDK_Internal : PlatformSDK
 
     public override void SwitchAccount()
     {
+        Login(callback);
     }
 }

@@ -109,6 +109,22 @@ public class StartTests : IDisposable
     }
 
     [Fact]
+    public void SettingsLogOutToTheAccountWindowAndSwitchAccountThroughIt()
+    {
+        SignIn();
+        UICamera.Touch(GameObject.Find("OnSystemConfig"));
+        UICamera.Touch(GameObject.Find("OnLogout"));
+        Assert.True(Shown<AccountInterface>() && !Shown<LobbyInterface>() && !Shown<SystemConfigInterface>());
+        Submit("bob");
+        Assert.True(StepUntil(Shown<LobbyInterface>));
+        UICamera.Touch(GameObject.Find("OnSystemConfig"));
+        UICamera.Touch(GameObject.Find("OnSwitchAccount"));
+        Assert.True(Shown<AccountInterface>() && !Shown<SystemConfigInterface>());
+        Submit("carol");
+        Assert.Contains("[game] Sign in carol", log);
+    }
+
+    [Fact]
     public void AndroidShopBuysAVIPCardThroughPayAndShowsItUnpaid()
     {
         AndroidDevice._Account = "dave";
