@@ -79,8 +79,7 @@ public class ScreensTests
         Call("CheckGameModeUnlock", new Action(() => done++));
         Transform popup = Screen("FunctionUnlock"), tips = lobby.transform.Find("Tips"), popupTips = popup.Find("Tips");
         string log = popup.Find("Content").GetComponent<UILabel>().text + Sprite(popup.GetComponentInChildren<UISprite>()) + done;
-        lobby.GetComponentInChildren<TipsSource>()._TipsTitle = "skill";
-        Touch(lobby, "Skill");
+        Touch(lobby, "Skills/Skill");
         log += On(tips, popupTips);
         Touch(popup, "Icon");
         log += On(tips, popupTips) + tips.GetComponentInChildren<UILabel>().text;
@@ -89,7 +88,7 @@ public class ScreensTests
         Touch(popup, "OnClose");
         log += On(popup) + done;
         Call("CheckGameModeUnlock", new Action(() => done++));
-        Equal("Novice arena opensPVPAtlas:xinshoudazhan01011skill000102", log + On(popup) + done);
+        Equal("Novice arena opensPVPAtlas:xinshoudazhan01011Gale000102", log + On(popup) + done);
     }
 
     [Fact]
