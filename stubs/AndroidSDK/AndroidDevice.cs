@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class AndroidDevice : MonoBehaviour
 {
-    /// <summary>The account signed in on the device; with none, Login fails with code 3 (no user).</summary>
+    /// <summary>The account signed in on the device; with none, Login and ChangeAccount fail with code 3 (no user).</summary>
     public static string _Account;
 
     static string listener;
@@ -39,7 +39,7 @@ public class AndroidDevice : MonoBehaviour
                 Answer("OnLogoutResult", "TRUE");
                 return;
             case "ChangeAccount":
-                Answer("OnSwitchAccountResult", "TRUE,token-" + _Account + "," + _Account);
+                Answer("OnSwitchAccountResult", _Account == null ? "FALSE,3,no user" : "TRUE,token-" + _Account + "," + _Account);
                 return;
         }
     }
