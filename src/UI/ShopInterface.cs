@@ -19,8 +19,6 @@ public class ShopInterface : GameLayerInterface
         view = GetComponentInChildren<UIScrollViewEx>();
         view.movement = UIScrollView.Movement.Vertical;
         view.panel.baseClipRegion = new Vector4(0f, 0f, 600f, 400f);
-        // Made here, not in the prefab: the engine stand-in's Instantiate copies private fields by reference, so
-        // clones of a prefab's grid would share its lists of items.
         grid = UnityUtils.AddComponentAsChild<UIGridEx>("Grid", view.gameObject);
         grid._GridItemPrefab = "GUI/Widget/ShopGridItem";
         grid._Movement = UIScrollView.Movement.Vertical;

@@ -99,6 +99,11 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    // As in the engine, only serialized fields are copied: public ones and [SerializeField] ones.
+                    if (!(f.IsPublic && !f.IsInitOnly) && !f.IsDefined(typeof(SerializeField)))
+                    {
+                        continue;
+                    }
                     object value = f.GetValue(from);
                     f.SetValue(to, value is Object o && map.ContainsKey(o) ? map[o] : value);
                 }
