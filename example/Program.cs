@@ -1,6 +1,7 @@
-// The host: starts the game server stand-in, boots the game and steps frames, handing each line typed on
-// standard input to UICamera as a touch: <object name> <message> [text]. Argument "android [account]" runs
-// the game as the Android platform with that account signed in on the device stand-in.
+// The host: starts the game server stand-in, boots the game and steps frames, printing the screens shown and their
+// labels' texts when they change, and handing each line typed on standard input to UICamera as a touch:
+// <object name> <message> [text]. Argument "android [account]" runs the game as the Android platform with that
+// account signed in on the device stand-in.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -25,7 +26,7 @@ new Thread(() =>
     }
     input.CompleteAdding();
 }) { IsBackground = true }.Start();
-string shown = "", line = null;
+string shown = "", text = "", line = null;
 float waited = 0f, ended = 0f;
 while (ended < 3f)
 {
@@ -37,6 +38,11 @@ while (ended < 3f)
     if (now != shown)
     {
         Console.WriteLine("[screens] " + (shown = now));
+    }
+    string texts = root == null ? "" : string.Join(" | ", root.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)));
+    if (texts != text)
+    {
+        Console.WriteLine("[text] " + (text = texts));
     }
     if (line == null && !input.TryTake(out line))
     {

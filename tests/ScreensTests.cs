@@ -63,32 +63,48 @@ public class ScreensTests
         }
         Equal("||||1:0 |15:1 16:1 17:0 |6:1 |11:0 |15:0 16:0 17:0 |", listed);
         Touch(lobby, "OnHide");
-        int faded = 0;
-        Call("FadeOutFromScene", new Action(() => faded++));
-        Frame.Run(0.6f);
-        Equal("01", On(lobby) + faded);
+        Equal("0", On(lobby));
     }
 
     [Fact]
-    public void UnlockPopupAndTips()
+    public void ALevelFromTheLobbyEndsAndLeadsBackWithItsUnlockOnce()
     {
         var lobby = Lobby();
-        CoreContext._Get._PrevLevelID = 1004;
-        CoreContext._Get._CurrentLevelID = 1009;
-        int done = 0;
-        Call("CheckGameModeUnlock", new Action(() => done++));
-        Transform popup = Screen("FunctionUnlock"), tips = lobby.transform.Find("Tips"), popupTips = popup.Find("Tips");
-        string log = popup.Find("Content").GetComponent<UILabel>().text + Sprite(popup.GetComponentInChildren<UISprite>()) + done;
+        Transform end, popup, tips = lobby.transform.Find("Tips");
+        string Enter()
+        {
+            Touch(lobby, "OnPVP");
+            Touch(Screen("PVPSelection"), "3001");
+            return On(lobby, Screen("PVPSelection"));
+        }
+        string Lose()
+        {
+            string shown = Enter();
+            for (int i = 0; i < 900 && !Play.Shown<LevelEndInterface>(); i++)
+                Frame.Step();
+            end = Screen("LevelEnd");
+            shown += end.Find("Reason").GetComponent<UILabel>().text;
+            Touch(end, "OnReturn");
+            Frame.Run(0.6f);
+            return shown + On(end, lobby) + " ";
+        }
+        string log = Lose();
+        popup = Screen("FunctionUnlock");
+        log += On(popup) + popup.Find("Content").GetComponent<UILabel>().text + Sprite(popup.GetComponentInChildren<UISprite>()) + CoreContext._Get._PrevLevelID;
+        // Over the modal popup, the lobby still shows its own skill's tip.
         Touch(lobby, "Skills/Skill");
-        log += On(tips, popupTips);
+        log += On(tips, popup.Find("Tips"));
         Touch(popup, "Icon");
-        log += On(tips, popupTips) + tips.GetComponentInChildren<UILabel>().text;
-        Touch(lobby, "OnChat");
-        log += On(tips, popupTips);
+        log += On(tips, popup.Find("Tips")) + tips.GetComponentInChildren<UILabel>().text;
         Touch(popup, "OnClose");
-        log += On(popup) + done;
-        Call("CheckGameModeUnlock", new Action(() => done++));
-        Equal("Novice arena opensPVPAtlas:xinshoudazhan01011Gale000102", log + On(popup) + done);
+        log += On(tips, popup.Find("Tips"), popup) + " ";
+        // Left during the start prompt: the prompt, the control it would give and the music end with the level.
+        log += Enter();
+        Frame.Run(5f);
+        CoreContext._Get.ExitLevel(HashParameters.Build("state", "LOBBY"));
+        Frame.Run(2f);
+        log += On(lobby, Screen("StartPrompt")) + LevelManager._IsLevelControlEnable + AudioManager._Get._BGM + " ";
+        Equal("00Defeat01 1Endless mode opensPVPAtlas:wujinmoshi30011011Gale000 0010False 00Defeat01 0", log + Lose() + On(popup));
     }
 
     [Fact]

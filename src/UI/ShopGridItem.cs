@@ -1,8 +1,9 @@
 using Game.Data;
+using UnityEngine;
 
 /// <summary>
 /// An item of the shop's list, made from the prefab GUI/Widget/ShopGridItem: its name, price and money, and a
-/// mark when the shop focuses on it. A click on it buys it.
+/// "recommended" mark when the shop focuses on it. A click on it buys it.
 /// </summary>
 public class ShopGridItem : MonoExtension
 {
@@ -14,7 +15,9 @@ public class ShopGridItem : MonoExtension
         GameLayerInterface.SetLabelText(_CachedTransform.Find("Name").GetComponent<UILabel>(), data.name);
         GameLayerInterface.SetMoney(_CachedTransform.Find("Price").GetComponent<UILabel>(), data.price);
         GameLayerInterface.SetMoneySprite(_CachedTransform.Find("Money").GetComponent<UISprite>(), data.moneyType);
-        _CachedTransform.Find("Focus").gameObject.SetActive(focused);
+        Transform focus = _CachedTransform.Find("Focus");
+        GameLayerInterface.SetLabelText(focus.GetComponent<UILabel>(), Localization.Localize("UI_SHOP_FOCUS"));
+        focus.gameObject.SetActive(focused);
     }
 
     private void OnClick()
