@@ -32,9 +32,10 @@ public class Gimmick : MonoExtension
     private IEnumerator Last(Action<Gimmick> onFinished)
     {
         bool struck = false;
+        // Taken at the start: the level may be left, and LevelManager have no level, while this still runs.
+        Actor target = LevelManager._CurrentLevel._ControlledActor;
         for (float t = 0f; t < data.lifeTime; t += Time.deltaTime)
         {
-            Actor target = LevelManager._CurrentLevel._ControlledActor;
             if (!struck && (target.GetPosition() - _CachedTransform.position).magnitude <= data.radius)
             {
                 struck = true;
