@@ -10,6 +10,14 @@ public class AppManager : GlobalMonoSingleton<AppManager>
 {
     private PlatformSDK platformSDK;
 
+    /// <summary>
+    /// The platform's account layer, set up at start.
+    /// </summary>
+    public PlatformSDK _PlatformSDK
+    {
+        get { return platformSDK; }
+    }
+
     private void Start()
     {
         WriteLog("Server " + GlobalConfigs._ServerAddress);

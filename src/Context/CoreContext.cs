@@ -59,7 +59,7 @@ namespace Game.Context
                 {
                     UserData user = GlobalMonoSingleton<FriendManager>._Get.userData;
                     Hashtable baseInfo = message.Get<Hashtable>("data");
-                    GlobalMonoSingleton<AppManager>._Get.GetComponent<PlatformSDK>().SubmitRoleInfo(GlobalConfigs._LastServerID.ToString(),
+                    GlobalMonoSingleton<AppManager>._Get._PlatformSDK.SubmitRoleInfo(GlobalConfigs._LastServerID.ToString(),
                         baseInfo.Get<string>("ServerName"), baseInfo.Get<string>("RoleID"), baseInfo.Get<string>("RoleName"), baseInfo.Get<string>("RoleLevel"));
                     user._MyHeros.ReadBaseInfo(baseInfo);
                     user._MyEquipments.ReadBaseInfo(baseInfo);

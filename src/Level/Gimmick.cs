@@ -32,7 +32,7 @@ public class Gimmick : MonoExtension
     private IEnumerator Last(Action<Gimmick> onFinished)
     {
         bool struck = false;
-        // Taken at the start: the level may be left, and LevelManager have no level, while this still runs.
+        // Taken at the start: the level may be left, and LevelManager hold no level, while this still runs.
         Actor target = LevelManager._CurrentLevel._ControlledActor;
         for (float t = 0f; t < data.lifeTime; t += Time.deltaTime)
         {

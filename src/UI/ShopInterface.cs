@@ -47,7 +47,7 @@ public class ShopInterface : GameLayerInterface
         {
             return;
         }
-        GlobalMonoSingleton<AppManager>._Get.GetComponent<PlatformSDK>().Pay(item.name, (int)item.id, 1, answer =>
+        GlobalMonoSingleton<AppManager>._Get._PlatformSDK.Pay(item.name, (int)item.id, 1, answer =>
             SetLabelText(_CachedTransform.Find("Result").GetComponent<UILabel>(),
                 string.Format(Localization.Localize(answer.Get<bool>("result") ? "UI_SHOP_PAID" : "UI_SHOP_UNPAID"), item.name)));
     }

@@ -8,12 +8,12 @@ public class SystemConfigInterface : GameLayerInterface
     private void OnSwitchAccount()
     {
         Show(false);
-        GlobalMonoSingleton<AppManager>._Get.GetComponent<PlatformSDK>().SwitchAccount();
+        GlobalMonoSingleton<AppManager>._Get._PlatformSDK.SwitchAccount();
     }
 
     private void OnLogout()
     {
         Show(false);
-        GlobalMonoSingleton<AppManager>._Get.GetComponent<PlatformSDK>().Logout(nothing => OnReturnToTitle());
+        GlobalMonoSingleton<AppManager>._Get._PlatformSDK.Logout(nothing => OnReturnToTitle());
     }
 }
