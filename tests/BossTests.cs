@@ -49,7 +49,7 @@ public class BossTests
     {
         BossController level = Enter();
         GameCamera camera = CameraManager._Get.currentGameCamera;
-        Actor player = Find("Swordsman");
+        Actor player = Find("Archer");
         Boss boss = (Boss)Find("Ship");
         Assert.Equal(3001u, CoreContext._Get._CurrentLevelID);
         Assert.Equal("BGM_Boss_Ship", AudioManager._Get._BGM);
@@ -76,9 +76,9 @@ public class BossTests
         // The wide attack warns for 0.5 s plus one 0.5 s step before it strikes area 1.
         Until(() => Fx() == 2);
         Frame.Run(0.9f);
-        Assert.Equal(100, HP("Swordsman"));
+        Assert.Equal(80, HP("Archer"));
         Frame.Run(0.2f);
-        Assert.Equal(60, HP("Swordsman"));
+        Assert.Equal(40, HP("Archer"));
         Until(() => !level.CanCallout());
         Frame.Step();
         Actor[] wave = GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>().Where(a => !a.IsWorldBoss()).ToArray();
@@ -94,7 +94,7 @@ public class BossTests
         UICamera.Touch(boss.gameObject);
         Until(Play.Shown<LevelEndInterface>);
         Func<string, string> end = label => GameObject.Find(label).GetComponent<UILabel>().text;
-        Assert.Equal(0, HP("Swordsman"));
+        Assert.Equal(0, HP("Archer"));
         Assert.Equal("Defeat", end("Reason"));
         int seconds = int.Parse(end("Seconds").TrimEnd('s'));
         Assert.Equal(seconds + 5000 - HP("Ship"), int.Parse(end("Score")));
@@ -122,7 +122,7 @@ public class BossTests
         Frame.Step();
         Assert.Equal(60, HP("Pirate"));
         Until(() => Count<Gimmick>("EfxRoot") > 0);
-        Assert.Equal(Math.Max(0, 60 - 20 * Count<Gimmick>("EfxRoot")), HP("Swordsman"));
+        Assert.Equal(Math.Max(0, 40 - 20 * Count<Gimmick>("EfxRoot")), HP("Archer"));
     }
 
     [Fact]

@@ -91,11 +91,11 @@ public class ScreensTests
         string log = Lose();
         popup = Screen("FunctionUnlock");
         log += On(popup) + popup.Find("Content").GetComponent<UILabel>().text + Sprite(popup.GetComponentInChildren<UISprite>()) + CoreContext._Get._PrevLevelID;
-        // Over the modal popup, the lobby still shows its own skill's tip.
+        // Over the modal popup, the lobby still shows its own skill's tip (the leader, hero 102, is in the battle team's second slot).
         Touch(lobby, "Skills/Skill");
         log += On(tips, popup.Find("Tips"));
         Touch(popup, "Icon");
-        log += On(tips, popup.Find("Tips")) + tips.GetComponentInChildren<UILabel>().text;
+        log += On(tips, popup.Find("Tips")) + tips.GetComponentInChildren<UILabel>().text + string.Concat(popup.Find("Tips").GetComponentsInChildren<UILabel>().Select(l => l.text));
         Touch(popup, "OnClose");
         log += On(tips, popup.Find("Tips"), popup) + " ";
         // Left during the start prompt: the prompt, the control it would give and the music end with the level.
@@ -104,7 +104,7 @@ public class ScreensTests
         CoreContext._Get.ExitLevel(HashParameters.Build("state", "LOBBY"));
         Frame.Run(2f);
         log += On(lobby, Screen("StartPrompt")) + LevelManager._IsLevelControlEnable + AudioManager._Get._BGM + " ";
-        Equal("00Defeat01 1Endless mode opensPVPAtlas:wujinmoshi30011011Gale000 0010False 00Defeat01 0", log + Lose() + On(popup));
+        Equal("00Defeat01 1Endless mode opensPVPAtlas:wujinmoshi30011011VolleyNew game modeEndless mode opens000 0010False 00Defeat01 0", log + Lose() + On(popup));
     }
 
     [Fact]

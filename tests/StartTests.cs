@@ -43,7 +43,7 @@ public class StartTests : IDisposable
         Assert.Equal(5u, user._MyHeros._Count);
         Assert.Equal(3u, user._MyHeros.GetCharacter(3)._Equipments[0]);
         Assert.True(user._MyFragments._HeroFragmentsCount > 0);
-        Assert.Equal(new uint[] { 1, 2, 0, 0, 0 }, user._MyTeams._BattleTeam);
+        Assert.Equal(new uint[] { 0, 2, 1, 0, 0 }, user._MyTeams._BattleTeam);
         Assert.Equal(new[] { "Hook", "Shark" }, user._BountyHunters.GetBountyMonstersInDungeon(4001).Select(m => m.monsterData.name));
         Assert.Equal(MISSION_REWARD.EQUIPMENT, user._BountyHunters.GetBountyBoxesInDungeon(4001)[1].rewardData.rewardType);
         Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - user._ClientTime, 0, 60);

@@ -2,7 +2,7 @@ using System;
 using Game.Extension.Utils;
 
 /// <summary>
-/// The popup telling what was unlocked: "Activate.Content" fills it, and closing it calls that event's onComplete.
+/// The popup telling what was unlocked: "Activate.Content" fills it and its icon's tooltip, and closing it calls that event's onComplete.
 /// </summary>
 public class FunctionUnlockInterface : GameLayerInterface
 {
@@ -24,6 +24,9 @@ public class FunctionUnlockInterface : GameLayerInterface
         SetLabelText(_CachedTransform.Find("Title").GetComponent<UILabel>(), parameters.Get("title", ""));
         SetLabelText(_CachedTransform.Find("Content").GetComponent<UILabel>(), parameters.Get("content", ""));
         ChangeSprite(_CachedTransform.Find("Icon").GetComponent<UISprite>(), parameters.Get("atlas", ""), parameters.Get("sprite", ""));
+        TipsSource iconTips = _CachedTransform.Find("Icon").GetComponent<TipsSource>();
+        iconTips._TipsTitle = parameters.Get("title", "");
+        iconTips._Tips = parameters.Get("content", "");
         onComplete = parameters.Get<Action>("onComplete", null);
     }
 

@@ -1,7 +1,7 @@
 using Game.Context.Friend;
 
 /// <summary>
-/// The lobby, the main menu screen; shown, it shows the skills of the battle team's first hero.
+/// The lobby, the main menu screen; shown, it shows the skills of the first hero the battle team holds, none without one.
 /// </summary>
 public class LobbyInterface : GameLayerInterface
 {
@@ -13,7 +13,15 @@ public class LobbyInterface : GameLayerInterface
         if (show && null != user._MyTeams._BattleTeam)
         {
             ImageGrouper grouper = _CachedTransform.Find("Skills").GetComponent<ImageGrouper>();
-            SetSkillGrouper(grouper, grouper.GetComponentsInChildren<UISprite>(true), user._MyHeros.GetCharacter(user._MyTeams._BattleTeam[0])._ActorData);
+            uint leader = user._MyTeams._BattleTeam.Find(uniqueId => 0u != uniqueId);
+            if (0u == leader)
+            {
+                grouper.SetEnabledCount(0);
+            }
+            else
+            {
+                SetSkillGrouper(grouper, grouper.GetComponentsInChildren<UISprite>(true), user._MyHeros.GetCharacter(leader)._ActorData);
+            }
         }
     }
 }
