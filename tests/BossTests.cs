@@ -34,6 +34,9 @@ public class BossTests
 
     static int Count<T>(string root) => GameObject.Find(root).GetComponentsInChildren<T>(true).Length;
 
+    static string Warnings() => string.Concat(LevelManager._CurrentLevel.GetComponentsInChildren<Transform>(true)
+        .Where(t => t.name.StartsWith("WarningArea_")).Select(t => t.gameObject.activeSelf ? 1 : 0));
+
     static int Fx() => Count<ParticleInstance>("_BossArea_1") + Count<ParticleInstance>("_BossArea_2");
 
     static void Until(Func<bool> done)
@@ -73,12 +76,16 @@ public class BossTests
 
         UICamera.Touch(boss.gameObject);
         Assert.Equal(boss.GetPosition(), GameObject.Find("Efx_AttackTarget").transform.position);
-        // The wide attack warns for 0.5 s plus one 0.5 s step before it strikes area 1.
+        // Each area's warning shows from the wide attack until it strikes: 0.5 s plus one 0.5 s step for area 1,
+        // one step more for area 2.
+        Assert.Equal("00", Warnings());
         Until(() => Fx() == 2);
         Frame.Run(0.9f);
-        Assert.Equal(80, HP("Archer"));
+        Assert.Equal("80 11", HP("Archer") + " " + Warnings());
         Frame.Run(0.2f);
-        Assert.Equal(40, HP("Archer"));
+        Assert.Equal("40 01", HP("Archer") + " " + Warnings());
+        Frame.Run(0.5f);
+        Assert.Equal("00", Warnings());
         Until(() => !level.CanCallout());
         Frame.Step();
         Actor[] wave = GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>().Where(a => !a.IsWorldBoss()).ToArray();

@@ -16,10 +16,12 @@ public class BountyTests
     public void BountyDungeonIsClearedByTouchesAlone()
     {
         var points = new[] { new[] { V(-2f, 10f), V(2f, 10f) }, new[] { V(0f, 43f) } };
+        bool endedOnChest = false;
+        // Signed in through the program (the bounties of Player.json), then the dungeon entered by its id, again
+        // from the lobby each time it is left.
+        Play.SignIn();
         for (int seed = 0; seed < 4; seed++)
         {
-            // Signed in through the program (the bounties of Player.json), then the dungeon entered by its id.
-            Play.SignIn();
             UnityEngine.Random.InitState(seed);
             CoreContext._Get.EnterLevel(4001u);
             Frame.Run(0.5f);
@@ -39,7 +41,9 @@ public class BountyTests
                 Assert.Equal(bounties.Length, Names().Length);
                 Assert.All(Names(), n => Assert.Contains(n.transform.position - Vector3.up * 2f, bounties.Select(b => b.GetPosition())));
                 names.AddRange(Names().Select(n => n.text));
-                foreach (ObjectInstance target in GameObject.Find("EnemyRoot").GetComponentsInChildren<ObjectInstance>())
+                // Chests last: the level ends with the last one's window still open where area 2 has one.
+                ObjectInstance[] targets = GameObject.Find("EnemyRoot").GetComponentsInChildren<ObjectInstance>().OrderBy(o => o is Chest).ToArray();
+                foreach (ObjectInstance target in targets)
                 {
                     Vector3 at = target.GetPosition();
                     Assert.Contains(at, points[area - 1]);
@@ -52,6 +56,11 @@ public class BountyTests
                     if (Window().activeSelf)
                     {
                         Assert.Equal(target is Chest ? "Bounty chest found" : "Bounty monster slain", Window().GetComponentInChildren<UILabel>().text);
+                        if (area == 2 && target == targets.Last())
+                        {
+                            endedOnChest |= target is Chest;
+                            break;
+                        }
                         UICamera.Touch(Window().transform.Find("OnClose").gameObject);
                         BounceDrop drop = GameObject.Find("EfxRoot").GetComponentsInChildren<BounceDrop>().Last();
                         Assert.Equal(at + Vector3.up * 2f, drop.transform.position);
@@ -65,11 +74,21 @@ public class BountyTests
                 }
             }
             Assert.Equal(new[] { "Hook", "Shark" }, names.OrderBy(n => n));
-            Assert.Equal(new[] { "Archer", "Armor fragment x5", "Sword", "Swordsman soul x3" }, drops.OrderBy(d => d));
+            Assert.Subset(new HashSet<string> { "Archer", "Armor fragment x5", "Sword", "Swordsman soul x3" }, drops.ToHashSet());
+            Assert.Equal(Window().activeSelf ? 3 : 4, drops.Count);
             Frame.Run(0.2f);
             Assert.Equal("Victory", GameObject.Find("Reason").GetComponent<UILabel>().text);
             Assert.Empty(Names());
             Assert.False(LevelManager._IsLevelControlEnable);
+            // Leaving takes the window with it, and no reward of the level is dropped in the lobby.
+            UICamera.Touch(GameObject.Find("OnReturn"));
+            Frame.Run(0.6f);
+            Assert.True(Play.Shown<LobbyInterface>() && !Window().activeSelf && null == GameObject.Find("DropItem(Clone)"));
+            if (Play.Shown<FunctionUnlockInterface>())
+            {
+                UICamera.Touch(GameObject.Find("OnClose"));
+            }
         }
+        Assert.True(endedOnChest);
     }
 }

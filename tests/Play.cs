@@ -1,5 +1,7 @@
 using System;
+using System.Reflection;
 using System.Threading;
+using Game.Context;
 using Game.Extension.Utils;
 using UnityEngine;
 using Xunit;
@@ -43,6 +45,8 @@ static class Play
     internal static void SignIn()
     {
         Frame.Reset();
+        // A new process has a new game state: no level entered, no unlock shown.
+        typeof(TSingleton<CoreContext>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         Boot(RuntimePlatform.LinuxPlayer);
         Submit("alice");
         Assert.True(StepUntil(Shown<LobbyInterface>));

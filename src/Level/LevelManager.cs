@@ -27,7 +27,7 @@ public static class LevelManager
     }
 
     /// <summary>
-    /// Leaves the level being played, if any, with its start prompt and its music.
+    /// Leaves the level being played, if any, with its start prompt, its reward window and its music.
     /// </summary>
     public static void DestroyLevel()
     {
@@ -38,6 +38,7 @@ public static class LevelManager
         }
         _IsLevelControlEnable = false;
         InterfaceManager.ShowInterface<StartPromptInterface>(false);
+        InterfaceManager.ShowInterface<BountyWindowInterface>(false);
         GlobalMonoSingleton<AudioManager>._Get.StopBGM();
     }
 }

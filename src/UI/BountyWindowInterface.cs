@@ -35,6 +35,18 @@ public class BountyWindowInterface : Interface
         GetComponentInChildren<UILabel>().text = Localization.Localize("UI_BOUNTY_HUNTER_" + waiting.Peek().Get<int>("hunterType", 0));
     }
 
+    /// <summary>
+    /// Hidden, it drops the bounties still waiting, so a level left hands out none of them.
+    /// </summary>
+    public override void Show(bool show)
+    {
+        if (!show)
+        {
+            waiting.Clear();
+        }
+        base.Show(show);
+    }
+
     private void OnClose()
     {
         Action onComplete = waiting.Dequeue().Get<Action>("onComplete", null);
