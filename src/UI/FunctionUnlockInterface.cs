@@ -1,5 +1,6 @@
 using System;
 using Game.Extension.Utils;
+using UnityEngine;
 
 /// <summary>
 /// The popup telling what was unlocked: "Activate.Content" fills it and its icon's tooltip, and closing it calls that event's onComplete.
@@ -23,8 +24,9 @@ public class FunctionUnlockInterface : GameLayerInterface
     {
         SetLabelText(_CachedTransform.Find("Title").GetComponent<UILabel>(), parameters.Get("title", ""));
         SetLabelText(_CachedTransform.Find("Content").GetComponent<UILabel>(), parameters.Get("content", ""));
-        ChangeSprite(_CachedTransform.Find("Icon").GetComponent<UISprite>(), parameters.Get("atlas", ""), parameters.Get("sprite", ""));
-        TipsSource iconTips = _CachedTransform.Find("Icon").GetComponent<TipsSource>();
+        Transform icon = _CachedTransform.Find("Icon");
+        ChangeSprite(icon.GetComponent<UISprite>(), parameters.Get("atlas", ""), parameters.Get("sprite", ""));
+        TipsSource iconTips = icon.GetComponent<TipsSource>();
         iconTips._TipsTitle = parameters.Get("title", "");
         iconTips._Tips = parameters.Get("content", "");
         onComplete = parameters.Get<Action>("onComplete", null);
