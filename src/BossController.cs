@@ -359,6 +359,7 @@ public class BossController : LevelController
 			else
 			{
 				Debug.LogError("BossCalloutDataList is null. Id is " + stringId);
+				return;
 			}
 		}
 		int num = UnityEngine.Random.Range(0, calloutArray.Length);
