@@ -38,7 +38,7 @@ public class UIColorButtonEx : UIButtonEventEx
     protected override void OnPress(bool isPressed)
     {
         base.OnPress(isPressed);
-        if (isPressed)
+        if (isPressed && null != buttonSprite)
         {
             buttonSprite.color = pressColor;
             buttonSprite.MakePixelPerfect();

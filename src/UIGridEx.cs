@@ -76,8 +76,8 @@ public class UIGridEx : UIGrid
 
 	public void ScrollTo(int index, bool scrollForward = true)
 	{
-		int cachedStart = CalcLineCount(cachedStartIndex);
-		int removeDst = CalcLineCount(index);
+		int cachedStart = CalcLineCount(cachedStartIndex + 1) - 1;
+		int removeDst = CalcLineCount(index + 1) - 1;
 
 		// Last visible line when removeDst is the top line.
 		int removeSrc = removeDst + screenLineCount - 1;
@@ -99,7 +99,7 @@ public class UIGridEx : UIGrid
 		}
 		else
 		{
-			Vector3 dir = scrollForward ? Vector3.right : Vector3.left;
+			Vector3 dir = scrollForward ? Vector3.left : Vector3.right;
 			offset = dir * ((removeDst - cachedStart) * (cellWidth + _ItemGaps.x));
 		}
 
@@ -318,14 +318,14 @@ public class UIGridEx : UIGrid
 				UIWidget widget = curGridItem.GetComponent<UIWidget>();
 				widget.UpdateVisibility(true);
 				GeneralUtils.Assert((curGridItem.index >= 0));
-				if (i == 0)
+				if (curGridItem.index == 0)
 				{
-					curGridItem.transform.localPosition = Vector3.down * (curGridItem.index * (cellHeight + _ItemGaps.y));
+					curGridItem.transform.localPosition = Vector3.zero;
 				}
 				else
 				{
-					// Stacks items downward by the previous widget's height plus the gap; the first
-					// dirty item anchors at its line (index 0 at the origin).
+					// Stacks items downward by the previous widget's height plus the gap; index 0
+					// anchors at the origin.
 					UIGridItem preGridItem = dirtyRepositionItems[i - 1];
 					UIWidget preWidget = preGridItem.GetComponent<UIWidget>();
 					Vector3 localPos = preGridItem.transform.localPosition;
@@ -353,7 +353,7 @@ public class UIGridEx : UIGrid
 				// land at their absolute slot.
 				Vector3 pos = (arrangement == Arrangement.Horizontal) ?
 					new Vector3(cellWidth * index + _ItemGaps.x * index, -cellHeight * ln - _ItemGaps.y * ln, z) :
-						new Vector3(cellWidth * ln + _ItemGaps.y * ln, -cellHeight * index - _ItemGaps.x * index, z);
+						new Vector3(cellWidth * ln + _ItemGaps.x * ln, -cellHeight * index - _ItemGaps.y * index, z);
 
 				if (animateSmoothly && Application.isPlaying)
 				{
@@ -487,8 +487,8 @@ public class UIGridEx : UIGrid
 
 	private void OnScroll(object relative)
 	{
-		// Recycling on scroll only runs for NORMAL grids.
-		if (_GridType != GRID_TYPE.NORMAL)
+		// Recycling on scroll only runs for grids of equal cells; NORMAL grids keep their items.
+		if (_GridType == GRID_TYPE.NORMAL)
 			return;
 
 		if (_LockScroll)

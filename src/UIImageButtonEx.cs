@@ -32,7 +32,7 @@ public class UIImageButtonEx : UIButtonEventEx
     protected override void OnPress(bool isPressed)
     {
         base.OnPress(isPressed);
-        if (isPressed)
+        if (isPressed && null != buttonSprite)
         {
             buttonSprite.spriteName = pressedSprite;
             buttonSprite.MakePixelPerfect();

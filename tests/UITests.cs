@@ -172,6 +172,8 @@ public class UITests
         UIGridEx grid = UnityUtils.AddComponentAsChild<UIGridEx>("Grid", view.gameObject);
         grid._GridItemPrefab = "GUI/Widget/GridItem";
         grid._Movement = UIScrollView.Movement.Vertical;
+        grid._GridType = GRID_TYPE.FIXED;
+        grid.arrangement = UIGrid.Arrangement.Vertical;
         grid.cellHeight = 100f;
         grid._BoundWidget = UnityUtils.AddComponentAsChild<UIWidget>("Bound", view.gameObject);
         string filled = "";
@@ -191,6 +193,21 @@ public class UITests
         grid.Extends(5);
         Assert.Equal(2500, grid._BoundWidget.height);
 
+        // Sideways, two to a column: forward moves the content left, to the target's column.
+        grid._Movement = UIScrollView.Movement.Horizontal;
+        grid.maxPerLine = 2;
+        grid.cellWidth = 100f;
+        grid._ItemGaps = new Vector2(10f, 0f);
+        grid.Create(view, 40);
+        filled = "";
+        grid.ScrollTo(21);
+        Frame.Step();
+        Assert.Equal(" 20 21 22 23 24 25 26 27", filled);
+        Assert.Equal(new Vector3(1100f, -100f, 0f), Item(grid, 21).transform.localPosition);
+
+        grid._GridType = GRID_TYPE.NORMAL;
+        grid.maxPerLine = 0;
+        grid._ItemGaps = Vector2.zero;
         grid.Create(view, 3);
         grid.AddGridItem(true, false);
         grid.RecalcBounds();

@@ -1,5 +1,5 @@
 /// <summary>
-/// NORMAL grids stack items of any height and recycle them as the view scrolls; FIXED grids place equal cells.
+/// NORMAL grids stack items of any height; FIXED grids place equal cells and recycle them as the view scrolls.
 /// </summary>
 public enum GRID_TYPE
 {
