@@ -282,8 +282,7 @@ public class GameLayerInterface : Interface {
 
     /// <summary>
     /// Values of 0 and ushort.MaxValue both show "--". Times of 60 seconds or more show minutes and
-    /// seconds; for example 125 shows 2 and 5. The longest possible value is under 65535 seconds,
-    /// so the hours part of the TimeSpan is not shown.
+    /// seconds; for example 125 shows 2 and 5, and 3725 shows 62 and 5.
     /// </summary>
     public static void SetDungeonTimeLabel(UILabel label, ushort useTime) {
         if (useTime == 0 || useTime == ushort.MaxValue) {
@@ -292,7 +291,7 @@ public class GameLayerInterface : Interface {
         else {
             TimeSpan time = TimeSpan.FromSeconds(useTime);
             if (useTime >= 60) {
-                SetLabelText(label, string.Format(Localization.Localize("UI_DUNGEON_TIME_MINUTES"), time.Minutes, time.Seconds));
+                SetLabelText(label, string.Format(Localization.Localize("UI_DUNGEON_TIME_MINUTES"), (int)time.TotalMinutes, time.Seconds));
             }
             else {
                 SetLabelText(label, string.Format(Localization.Localize("UI_DUNGEON_TIME_SECONDS"), time.Seconds));
@@ -804,21 +803,19 @@ public class GameLayerInterface : Interface {
             return 0;
         }
 
-        // a is checked before b, so two heroes both in the battle team end up ordered by whichever
-        // was passed as a.
-        if (a._Owner._MyTeams.InBattleTeam(a._UniqueID)) {
+        if (a._Owner._MyTeams.InBattleTeam(a._UniqueID) && !b._Owner._MyTeams.InBattleTeam(b._UniqueID)) {
             return -1;
         }
 
-        if (b._Owner._MyTeams.InBattleTeam(b._UniqueID)) {
+        if (b._Owner._MyTeams.InBattleTeam(b._UniqueID) && !a._Owner._MyTeams.InBattleTeam(a._UniqueID)) {
             return 1;
         }
 
-        if (a._Owner._MyTeams.InTeam(a._UniqueID)) {
+        if (a._Owner._MyTeams.InTeam(a._UniqueID) && !b._Owner._MyTeams.InTeam(b._UniqueID)) {
             return -1;
         }
 
-        if (b._Owner._MyTeams.InTeam(b._UniqueID)) {
+        if (b._Owner._MyTeams.InTeam(b._UniqueID) && !a._Owner._MyTeams.InTeam(a._UniqueID)) {
             return 1;
         }
 
@@ -849,19 +846,19 @@ public class GameLayerInterface : Interface {
             return 0;
         }
 
-        if (a._Owner._MyTeams.InBattleTeam(a._UniqueID)) {
+        if (a._Owner._MyTeams.InBattleTeam(a._UniqueID) && !b._Owner._MyTeams.InBattleTeam(b._UniqueID)) {
             return -1;
         }
 
-        if (b._Owner._MyTeams.InBattleTeam(b._UniqueID)) {
+        if (b._Owner._MyTeams.InBattleTeam(b._UniqueID) && !a._Owner._MyTeams.InBattleTeam(a._UniqueID)) {
             return 1;
         }
 
-        if (a._Owner._MyTeams.InTeam(a._UniqueID)) {
+        if (a._Owner._MyTeams.InTeam(a._UniqueID) && !b._Owner._MyTeams.InTeam(b._UniqueID)) {
             return -1;
         }
 
-        if (b._Owner._MyTeams.InTeam(b._UniqueID)) {
+        if (b._Owner._MyTeams.InTeam(b._UniqueID) && !a._Owner._MyTeams.InTeam(a._UniqueID)) {
             return 1;
         }
 

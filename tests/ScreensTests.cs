@@ -158,7 +158,9 @@ public class ScreensTests
         Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_LEVEL);
         result = all.ToList();
         Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_STARLEVEL);
-        Equal(new[] { b, a, c, d, e, null, a, b, c, e, d, null }, result.Concat(all));
+        Equal(new[] { b, a, c, d, e, null, b, a, c, e, d, null }, result.Concat(all));
+        Call("SortCharacters", all, SORT_CHARACTER_TYPE.SORTBY_LEVEL);
+        Equal(result, all);
         var items = a._Owner._MyEquipments;
         var equipments = new List<EquipmentDataBase> { items.GetEquipment(1), items.GetEquipment(2) };
         var bag = new List<EquipmentDataBase> { null };
