@@ -73,10 +73,10 @@ public class BossController : LevelController
 		gimmickList = new List<Gimmick>();
 		// The boss type is fixed here, so level, area and area-point tables are always read for
 		// SHIP.
-		BOSS_TYPE bOSS_TYPE = BOSS_TYPE.SHIP;
-		bossLevel = TSingleton<DataManager>._Get.GetBossLevelDataFromCategory(bOSS_TYPE);
-		bossArea = TSingleton<DataManager>._Get.GetBossArea(bOSS_TYPE);
-		bossAreaPoint = TSingleton<DataManager>._Get.GetBossAreaPoint(bOSS_TYPE);
+		BOSS_TYPE bossType = BOSS_TYPE.SHIP;
+		bossLevel = TSingleton<DataManager>._Get.GetBossLevelDataFromCategory(bossType);
+		bossArea = TSingleton<DataManager>._Get.GetBossArea(bossType);
+		bossAreaPoint = TSingleton<DataManager>._Get.GetBossAreaPoint(bossType);
 		LoadLevel(bossLevel.levelBundle, bossLevel.levelNameIndex, true);
 	}
 
@@ -88,8 +88,8 @@ public class BossController : LevelController
 		{
 			if (battleTeam.GetTeamMember(i) > 0u)
 			{
-				HeroDataBase myCharacterData = GlobalMonoSingleton<FriendManager>._Get.GetMyCharacterData(battleTeam.GetTeamMember(i));
-				list.AddRange(TSingleton<DataManager>._Get.GetActorPreloadList(myCharacterData._ActorData.RolePID));
+				HeroDataBase hero = GlobalMonoSingleton<FriendManager>._Get.GetMyCharacterData(battleTeam.GetTeamMember(i));
+				list.AddRange(TSingleton<DataManager>._Get.GetActorPreloadList(hero._ActorData.RolePID));
 			}
 		}
 		list.AddRange(TSingleton<DataManager>._Get.GetActorPreloadList(bossLevel.bossId));
@@ -103,26 +103,25 @@ public class BossController : LevelController
 		GlobalMonoSingleton<AudioManager>._Get.PlayBGM(bossLevel.bgm);
 		CreateDestinationEfx();
 		CreateAttackTargetEfx();
-		GameObject gameObject = GameObject.Find(bossLevel.startPoint);
-		GeneralUtils.Assert(null != gameObject, "Can NOT find startPoint with name: " + bossLevel.startPoint);
-		CreatePlayers(gameObject.transform.position, gameObject.transform.rotation);
-		GameObject gameObject2 = null;
+		GameObject startPoint = GameObject.Find(bossLevel.startPoint);
+		GeneralUtils.Assert(null != startPoint, "Can NOT find startPoint with name: " + bossLevel.startPoint);
+		CreatePlayers(startPoint.transform.position, startPoint.transform.rotation);
+		GameObject bossMoveStart = null;
 		if (!string.IsNullOrEmpty(bossLevel.bossMoveStart))
 		{
-			gameObject2 = GameObject.Find(bossLevel.bossMoveStart);
-			GeneralUtils.Assert(null != gameObject2, "Can NOT find bossMoveStart with name: " + bossLevel.bossMoveStart);
+			bossMoveStart = GameObject.Find(bossLevel.bossMoveStart);
+			GeneralUtils.Assert(null != bossMoveStart, "Can NOT find bossMoveStart with name: " + bossLevel.bossMoveStart);
 		}
 		GeneralUtils.Assert(!string.IsNullOrEmpty(bossLevel.bossMoveEnd), "The name of bossMoveEnd should not be empty because its born position.");
-		GameObject gameObject3 = GameObject.Find(bossLevel.bossMoveEnd);
-		GeneralUtils.Assert(null != gameObject3, "Can NOT find bossMoveEnd with name: " + bossLevel.bossMoveEnd);
+		GameObject bossMoveEnd = GameObject.Find(bossLevel.bossMoveEnd);
+		GeneralUtils.Assert(null != bossMoveEnd, "Can NOT find bossMoveEnd with name: " + bossLevel.bossMoveEnd);
 		// With no bossMoveStart the boss spawns straight at bossMoveEnd and no entry tween runs.
-		Vector3 position = ((!(null == gameObject2)) ? gameObject2.transform.position : gameObject3.transform.position);
-		Quaternion rotation = ((!(null == gameObject2)) ? gameObject2.transform.rotation : gameObject3.transform.rotation);
+		Vector3 position = null != bossMoveStart ? bossMoveStart.transform.position : bossMoveEnd.transform.position;
+		Quaternion rotation = null != bossMoveStart ? bossMoveStart.transform.rotation : bossMoveEnd.transform.rotation;
 		boss = TSingleton<ObjectManager>._Get.CreateWorldBoss(bossLevel.bossId, position, rotation);
 		boss._CachedTransform.parent = enemyRootNode;
 		boss._CachedGameObject.tag = Constant._Tag_Boss;
 		UnityUtils.ChangeLayer(boss._CachedGameObject, Constant._LayerBit_Enemy);
-		ActorData actorData = TSingleton<DataManager>._Get.GetActorData(bossLevel.bossId);
 		MonsterDataBase monsterDataBase = new MonsterDataBase();
 		monsterDataBase._ID = bossLevel.bossId;
 		PropertyComponent component = UnityUtils.AddComponent<PropertyComponent>(boss._CachedGameObject);
@@ -144,50 +143,40 @@ public class BossController : LevelController
 		GlobalMonoSingleton<CameraManager>._Get.currentGameCamera.AreaPos = areaRoot.transform.position;
 		// Area bounds are offsets from areaRoot, so each trigger rectangle is placed in world
 		// space; an area with xMin -5 and areaRoot x 100 starts at 95.
-		IEnumerator enumerator = bossArea.GetEnumerator();
 		try
 		{
-			while (enumerator.MoveNext())
+			foreach (BossArea area in bossArea)
 			{
-				BossArea bossArea = (BossArea)enumerator.Current;
-				float minX = areaRoot.transform.position.x + bossArea.xMin;
-				float minZ = areaRoot.transform.position.z + bossArea.zMin;
-				float maxX = areaRoot.transform.position.x + bossArea.xMax;
-				float maxZ = areaRoot.transform.position.z + bossArea.zMax;
-				BossAreaAttackTrigger bossAreaAttackTrigger = UnityUtils.AddComponentAsChild<BossAreaAttackTrigger>("_BossArea_" + bossArea.id, base._CachedGameObject, true);
-				GameObject target = GameObject.Find("WarningArea_" + bossArea.id);
-				bossAreaAttackTrigger.Init(target, bossArea.id, minX, minZ, maxX, maxZ);
-				Vector3 position2 = new Vector3(bossAreaAttackTrigger._Center.x, 0f, bossAreaAttackTrigger._Center.y);
+				float minX = areaRoot.transform.position.x + area.xMin;
+				float minZ = areaRoot.transform.position.z + area.zMin;
+				float maxX = areaRoot.transform.position.x + area.xMax;
+				float maxZ = areaRoot.transform.position.z + area.zMax;
+				BossAreaAttackTrigger bossAreaAttackTrigger = UnityUtils.AddComponentAsChild<BossAreaAttackTrigger>("_BossArea_" + area.id, _CachedGameObject, true);
+				GameObject warningArea = GameObject.Find("WarningArea_" + area.id);
+				bossAreaAttackTrigger.Init(warningArea, area.id, minX, minZ, maxX, maxZ);
+				Vector3 triggerPosition = new Vector3(bossAreaAttackTrigger._Center.x, 0f, bossAreaAttackTrigger._Center.y);
 				// If no walkable ground is found within 10 units, the trigger takes the player
 				// start height.
-				if (!UnityUtils.SampleTerrainPosition(ref position2, Constant._NavLayerBit_Walkable, 10f))
+				if (!UnityUtils.SampleTerrainPosition(ref triggerPosition, Constant._NavLayerBit_Walkable, 10f))
 				{
-					position2.y = gameObject.transform.position.y;
+					triggerPosition.y = startPoint.transform.position.y;
 				}
-				bossAreaAttackTrigger.SetPosition(position2);
+				bossAreaAttackTrigger.SetPosition(triggerPosition);
 				// A repeated area id makes Add throw; the catch logs it and no later areas are
 				// built.
-				areaSet.Add(bossArea.id, bossAreaAttackTrigger);
+				areaSet.Add(area.id, bossAreaAttackTrigger);
 			}
 		}
 		catch (System.Exception ex)
 		{
 			Debug.LogError(ex.Message + "\n" + ex.StackTrace);
 		}
-		finally
-		{
-			System.IDisposable disposable;
-			if ((disposable = enumerator as System.IDisposable) != null)
-			{
-				disposable.Dispose();
-			}
-		}
 		// The camera follows the boss during its 3-second walk-in, and iTween calls DoBossReady on
 		// this object by name when the move ends.
-		if (null != gameObject2)
+		if (null != bossMoveStart)
 		{
 			GlobalMonoSingleton<CameraManager>._Get.currentGameCamera.SetTarget(boss._CachedTransform);
-			Hashtable args = iTween.Hash("position", gameObject3.transform.position, "time", 3f, "easeType", iTween.EaseType.linear, "oncompletetarget", _CachedGameObject, "oncomplete", "DoBossReady");
+			Hashtable args = iTween.Hash("position", bossMoveEnd.transform.position, "time", 3f, "easeType", iTween.EaseType.linear, "oncompletetarget", _CachedGameObject, "oncomplete", "DoBossReady");
 			iTween.MoveTo(boss._CachedGameObject, args);
 			controlledActor.RotateToTarget(boss._CachedGameObject);
 		}
@@ -199,7 +188,7 @@ public class BossController : LevelController
 
 	protected override void DoUpdate()
 	{
-		if (!(null == controlledActor))
+		if (null != controlledActor)
 		{
 			if (controlledActor.IsDead())
 			{
@@ -278,7 +267,6 @@ public class BossController : LevelController
 		{
 			return false;
 		}
-		Vector3 position = objectInstance.GetPosition();
 		foreach (KeyValuePair<int, BossAreaAttackTrigger> item in areaSet)
 		{
 			if (item.Value.IsInArea(objectInstance))
@@ -300,8 +288,8 @@ public class BossController : LevelController
 		// The spawn point table is picked for the area the object stands in, so helpers and
 		// hazards land near the player.
 		BossAreaPoint[] data = bossAreaPoint.GetData(index);
-		int num = UnityEngine.Random.Range(0, data.Length);
-		Vector3 position = new Vector3(data[num].x, 0f, data[num].z);
+		int pointIndex = UnityEngine.Random.Range(0, data.Length);
+		Vector3 position = new Vector3(data[pointIndex].x, 0f, data[pointIndex].z);
 		position += areaRoot.transform.position;
 		UnityUtils.SampleTerrainPosition(ref position, Constant._NavLayerBit_Walkable, 10f);
 		// Positions are clamped to z <= 0 after sampling terrain.
@@ -362,8 +350,7 @@ public class BossController : LevelController
 				return;
 			}
 		}
-		int num = UnityEngine.Random.Range(0, calloutArray.Length);
-		uint id = calloutArray[num];
+		uint id = calloutArray[UnityEngine.Random.Range(0, calloutArray.Length)];
 		BossCalloutAcList bossCalloutActorList = TSingleton<DataManager>._Get.GetBossCalloutActorList(id);
 		if (null != bossCalloutActorList.acIdList)
 		{
@@ -385,9 +372,9 @@ public class BossController : LevelController
 					ActorData actorData = TSingleton<DataManager>._Get.GetActorData(acIdList[j]);
 					MonsterDataBase monsterDataBase = new MonsterDataBase();
 					monsterDataBase._ID = acIdList[j];
-					Vector3 randomPositionFromObject = GetRandomPositionFromObject(controlledActor);
-					SetBornFx(randomPositionFromObject);
-					Actor actor = CreateActor(actorData.RolePID, randomPositionFromObject, Quaternion.LookRotation(controlledActor.GetPosition() - randomPositionFromObject), enemyRootNode, Constant._Tag_Monster, Constant._LayerBit_Enemy);
+					Vector3 bornPosition = GetRandomPositionFromObject(controlledActor);
+					SetBornFx(bornPosition);
+					Actor actor = CreateActor(actorData.RolePID, bornPosition, Quaternion.LookRotation(controlledActor.GetPosition() - bornPosition), enemyRootNode, Constant._Tag_Monster, Constant._LayerBit_Enemy);
 					PropertyComponent component = UnityUtils.AddComponent<PropertyComponent>(actor._CachedGameObject);
 					Formula.InitActorProperty(ref component, monsterDataBase);
 					component.Init(actor);
@@ -406,14 +393,14 @@ public class BossController : LevelController
 	{
 		if (!string.IsNullOrEmpty(id))
 		{
-			int num = GeneralUtils.ToInt(id);
-			GimmickData gimmickData = TSingleton<DataManager>._Get.GetGimmickData(num);
+			int gimmickId = GeneralUtils.ToInt(id);
+			GimmickData gimmickData = TSingleton<DataManager>._Get.GetGimmickData(gimmickId);
 			// Random.Range with ints excludes the upper bound, so this spawns 1 to
 			// gimmickMaxCount-1 hazards, i.e. 1 to 4.
-			int num2 = UnityEngine.Random.Range(1, gimmickMaxCount);
-			for (int i = 0; i < num2; i++)
+			int gimmickCount = UnityEngine.Random.Range(1, gimmickMaxCount);
+			for (int i = 0; i < gimmickCount; i++)
 			{
-				Gimmick gimmick = UnityUtils.AddComponentAsChild<Gimmick>("_Gimmick_" + num, efxRootNode.gameObject);
+				Gimmick gimmick = UnityUtils.AddComponentAsChild<Gimmick>("_Gimmick_" + gimmickId, efxRootNode.gameObject);
 				gimmick.SetPosition(GetRandomPositionFromObject(controlledActor));
 				gimmick.Init(gimmickData, bossRound);
 				// Each hazard removes itself from the list and destroys its object when done.
@@ -439,8 +426,8 @@ public class BossController : LevelController
 		{
 			return;
 		}
-		int num = GeneralUtils.ToInt(id);
-		BossAreaAttackData bossAreaAttackData = TSingleton<DataManager>._Get.GetBossAreaAttackData(num);
+		int attackId = GeneralUtils.ToInt(id);
+		BossAreaAttackData bossAreaAttackData = TSingleton<DataManager>._Get.GetBossAreaAttackData(attackId);
 		BossAreaGroup bossAreaGroup = TSingleton<DataManager>._Get.GetBossAreaGroup(bossAreaAttackData.areaListId);
 		if (bossAreaGroup.num <= 0 || null == bossAreaGroup.areaListId)
 		{
@@ -448,17 +435,14 @@ public class BossController : LevelController
 		}
 		FxData fxData = TSingleton<DataManager>._Get.GetFxData(bossAreaAttackData.areaEfxId);
 		// One area list is chosen at random from the group, then every area in it is struck.
-		int num2 = UnityEngine.Random.Range(0, bossAreaGroup.num);
-		int pID = bossAreaGroup.areaListId[num2];
-		BossAreaList bossAreaList = TSingleton<DataManager>._Get.GetBossAreaList(pID);
-		bool flag = bossAreaList.deltaTime > 0f;
-		float num3 = 0f;
+		int areaListId = bossAreaGroup.areaListId[UnityEngine.Random.Range(0, bossAreaGroup.num)];
+		BossAreaList bossAreaList = TSingleton<DataManager>._Get.GetBossAreaList(areaListId);
+		float delay = 0f;
 		for (int i = 0; i < bossAreaList.num; i++)
 		{
-			int key = bossAreaList.areaId[i];
 			BossAreaAttackTrigger trigger = null;
 			// Areas with no trigger or an attack still playing are skipped and add no delay.
-			if (!GetAreaAttackTrigger(key, out trigger) || trigger.isPlaying)
+			if (!GetAreaAttackTrigger(bossAreaList.areaId[i], out trigger) || trigger.isPlaying)
 			{
 				continue;
 			}
@@ -467,12 +451,12 @@ public class BossController : LevelController
 			{
 				// With deltaTime > 0 each struck area starts one step later: deltaTime 0.5 gives
 				// 0.5, 1.0, 1.5 s.
-				if (flag)
+				if (bossAreaList.deltaTime > 0f)
 				{
-					num3 += bossAreaList.deltaTime;
+					delay += bossAreaList.deltaTime;
 				}
 				HitData hitData = TSingleton<DataManager>._Get.GetHitData(bossAreaAttackData.hitData);
-				trigger.Play(target, boss, controlledActor, hitData, bossAreaAttackData.lifeTime, num3, bossAreaAttackData.delayTime);
+				trigger.Play(target, boss, controlledActor, hitData, bossAreaAttackData.lifeTime, delay, bossAreaAttackData.delayTime);
 			}
 		}
 	}
