@@ -37,10 +37,10 @@ public class BountyHunterDungeonController : DungeonController
 		List<HeroDataBase> list = new List<HeroDataBase>();
 		for (int i = 0; i < Constant._Max_TeamHerosCount; i++)
 		{
-			HeroDataBase myCharacterDataBySlotIndex = GlobalMonoSingleton<FriendManager>._Get.GetMyCharacterDataBySlotIndex(i + 1);
-			if (myCharacterDataBySlotIndex != null)
+			HeroDataBase hero = GlobalMonoSingleton<FriendManager>._Get.GetMyCharacterDataBySlotIndex(i + 1);
+			if (hero != null)
 			{
-				list.Add(myCharacterDataBySlotIndex);
+				list.Add(hero);
 			}
 		}
 		// Strongest hero first, by quality then level; list[0] sets bounty monster stats, so at
@@ -52,14 +52,12 @@ public class BountyHunterDungeonController : DungeonController
 		{
 			// Picks 1 to Length bounty monsters for area 1; the rest go to area 2. With 3
 			// bounties, 500 % 3 + 1 gives 3 in area 1 and none in area 2.
-			bountyMonstersInFirstArea = UnityEngine.Random.Range(1, 1000);
-			bountyMonstersInFirstArea = bountyMonstersInFirstArea % bountyMonsterInfos.Length + 1;
+			bountyMonstersInFirstArea = UnityEngine.Random.Range(1, 1000) % bountyMonsterInfos.Length + 1;
 		}
 		bountyBoxInfos = userData._BountyHunters.GetBountyBoxesInDungeon(LevelManager._CurrentId);
 		if (bountyBoxInfos.Length > 0)
 		{
-			bountyBoxesInFirstArea = UnityEngine.Random.Range(1, 1000);
-			bountyBoxesInFirstArea = bountyBoxesInFirstArea % bountyBoxInfos.Length + 1;
+			bountyBoxesInFirstArea = UnityEngine.Random.Range(1, 1000) % bountyBoxInfos.Length + 1;
 		}
 		// Bounty arrays and split counts must be set before base Init, which may preload and enter
 		// areas.
@@ -118,37 +116,37 @@ public class BountyHunterDungeonController : DungeonController
 		MonsterData monsterData = areaInfo.monsterData;
 		// Bounty group ids start after the highest group id in the area so they don't join an
 		// existing group; none are created if the area has no monster groups.
-		int num = 0;
+		int firstBountyGroup = 0;
 		if (monsterData.Num > 0)
 		{
 			for (int i = 0; i < monsterData.groupData.Count; i++)
 			{
-				num = Mathf.Max(num, monsterData.groupData[i].Group);
+				firstBountyGroup = Mathf.Max(firstBountyGroup, monsterData.groupData[i].Group);
 			}
-			num++;
+			firstBountyGroup++;
 		}
 		if (areaIndex == 1)
 		{
-			for (int j = 0; j < bountyMonstersInFirstArea; j++)
+			for (int i = 0; i < bountyMonstersInFirstArea; i++)
 			{
-				CreateBountyMonster(j, num + j, areaInfo);
+				CreateBountyMonster(i, firstBountyGroup + i, areaInfo);
 			}
-			for (int k = 0; k < bountyBoxesInFirstArea; k++)
+			for (int i = 0; i < bountyBoxesInFirstArea; i++)
 			{
-				CreateBountyBox(k, num + k, areaInfo);
+				CreateBountyBox(i, firstBountyGroup + i, areaInfo);
 			}
 		}
 		else if (areaIndex == 2)
 		{
 			// Area 2 gets the bounties not used in area 1, so each is created once across both
 			// areas.
-			for (int l = bountyMonstersInFirstArea; l < bountyMonsterInfos.Length; l++)
+			for (int i = bountyMonstersInFirstArea; i < bountyMonsterInfos.Length; i++)
 			{
-				CreateBountyMonster(l, num + l, areaInfo);
+				CreateBountyMonster(i, firstBountyGroup + i, areaInfo);
 			}
-			for (int m = bountyBoxesInFirstArea; m < bountyBoxInfos.Length; m++)
+			for (int i = bountyBoxesInFirstArea; i < bountyBoxInfos.Length; i++)
 			{
-				CreateBountyBox(m, num + m, areaInfo);
+				CreateBountyBox(i, firstBountyGroup + i, areaInfo);
 			}
 		}
 	}
@@ -166,45 +164,45 @@ public class BountyHunterDungeonController : DungeonController
 	private void CreateDropItem(Vector3 pos, ref BountyMissionData rewardData)
 	{
 		// Reward types not listed below leave atlas, sprite and name empty.
-		string empty = string.Empty;
-		string empty2 = string.Empty;
-		string empty3 = string.Empty;
+		string atlas = string.Empty;
+		string sprite = string.Empty;
+		string name = string.Empty;
 		switch (rewardData.rewardType)
 		{
 		case MISSION_REWARD.EQUIPMENT:
 		{
-			EquipData equipData4 = TSingleton<DataManager>._Get.GetEquipData(rewardData.param1);
-			empty = equipData4.atlasName;
-			empty2 = equipData4.spriteName;
-			empty3 = equipData4.name;
+			EquipData equipData = TSingleton<DataManager>._Get.GetEquipData(rewardData.param1);
+			atlas = equipData.atlasName;
+			sprite = equipData.spriteName;
+			name = equipData.name;
 			break;
 		}
 		case MISSION_REWARD.EQUIP_FRAG:
 		{
-			EquipData equipData3 = TSingleton<DataManager>._Get.GetEquipData(rewardData.param2);
-			empty = equipData3.atlasName;
-			empty2 = equipData3.spriteName;
-			empty3 = string.Format(Localization.Localize("UI_BOUNTY_EQUIP_FRAG"), equipData3.name, rewardData.param1);
+			EquipData equipData = TSingleton<DataManager>._Get.GetEquipData(rewardData.param2);
+			atlas = equipData.atlasName;
+			sprite = equipData.spriteName;
+			name = string.Format(Localization.Localize("UI_BOUNTY_EQUIP_FRAG"), equipData.name, rewardData.param1);
 			break;
 		}
 		case MISSION_REWARD.HERO_FRAG:
 		{
-			ActorData actorData2 = TSingleton<DataManager>._Get.GetActorData(rewardData.param2);
-			empty = actorData2.RoleUIAtlas;
-			empty2 = actorData2.RoleUISprite;
-			empty3 = string.Format(Localization.Localize("UI_BOUNTY_HERO_FRAG"), actorData2.RoleName, rewardData.param1);
+			ActorData actorData = TSingleton<DataManager>._Get.GetActorData(rewardData.param2);
+			atlas = actorData.RoleUIAtlas;
+			sprite = actorData.RoleUISprite;
+			name = string.Format(Localization.Localize("UI_BOUNTY_HERO_FRAG"), actorData.RoleName, rewardData.param1);
 			break;
 		}
 		case MISSION_REWARD.HERO:
 		{
 			ActorData actorData = TSingleton<DataManager>._Get.GetActorData(rewardData.param1);
-			empty = actorData.RoleUIAtlas;
-			empty2 = actorData.RoleUISprite;
-			empty3 = actorData.RoleName;
+			atlas = actorData.RoleUIAtlas;
+			sprite = actorData.RoleUISprite;
+			name = actorData.RoleName;
 			break;
 		}
 		}
-		CreateUIDropItem<BounceDrop>(pos + Vector3.up * 2f, empty, empty2, empty3);
+		CreateUIDropItem<BounceDrop>(pos + Vector3.up * 2f, atlas, sprite, name);
 	}
 
 	public override bool IsAllEnemyClear()
@@ -260,10 +258,9 @@ public class BountyHunterDungeonController : DungeonController
 		if (0 < monsterData.Num)
 		{
 			GroupData groupData = monsterData.groupData[UnityEngine.Random.Range(0, monsterData.groupData.Count)];
-			Vector3 position = info.areaRoot.transform.position;
-			Vector3 position2 = new Vector3(groupData.X, 0f, groupData.Z) + position;
-			UnityUtils.SampleTerrainPosition(ref position2, Constant._NavLayerBit_Walkable, 10f);
-			Chest chest = TSingleton<ObjectManager>._Get.CreateChest(1, position2, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
+			Vector3 position = new Vector3(groupData.X, 0f, groupData.Z) + info.areaRoot.transform.position;
+			UnityUtils.SampleTerrainPosition(ref position, Constant._NavLayerBit_Walkable, 10f);
+			Chest chest = TSingleton<ObjectManager>._Get.CreateChest(1, position, Quaternion.Euler(0f, UnityEngine.Random.Range(0f, 360f), 0f));
 			UnityUtils.ChangeLayer(chest._CachedGameObject, Constant._LayerBit_Enemy);
 			chest._CachedGameObject.tag = Constant._Tag_Chest;
 			chest._CachedTransform.parent = enemyRootNode;
@@ -280,13 +277,12 @@ public class BountyHunterDungeonController : DungeonController
 		if (0 < monsterData.Num)
 		{
 			GroupData groupData = monsterData.groupData[UnityEngine.Random.Range(0, monsterData.groupData.Count)];
-			Vector3 position = info.areaRoot.transform.position;
-			Vector3 position2 = new Vector3(groupData.X, 0f, groupData.Z) + position;
+			Vector3 position = new Vector3(groupData.X, 0f, groupData.Z) + info.areaRoot.transform.position;
 			MonsterDataBase monsterDataBase = new MonsterDataBase();
 			monsterDataBase._ID = bountyMonsterInfos[index].monsterData.arg2;
-			Actor actor = CreateActor(monsterDataBase._ID, position2, Quaternion.identity, enemyRootNode, Constant._Tag_Monster, Constant._LayerBit_Enemy);
+			Actor actor = CreateActor(monsterDataBase._ID, position, Quaternion.identity, enemyRootNode, Constant._Tag_Monster, Constant._LayerBit_Enemy);
 			PropertyComponent component = UnityUtils.AddComponent<PropertyComponent>(actor._CachedGameObject);
-			Formula.InitBountyMonsterProperty(ref component, propertySource, (int)bountyMonsterInfos[index].missionQuality);
+			Formula.InitBountyMonsterProperty(ref component, propertySource, bountyMonsterInfos[index].missionQuality);
 			component.Init(actor);
 			actor._CachedTransform.Rotate(Vector3.up, groupData.FaceAroundY);
 			actor.Init(monsterDataBase);
