@@ -18,10 +18,7 @@ public class FGWanAndroid : PlatformSDK
     {
         // Hands the plugin this GameObject's name, which it uses as the target for the On...Result
         // messages.
-        AndroidPlugin.Call("SetUnityListener", new object[]
-        {
-            _CachedGameObject.name
-        });
+        AndroidPlugin.Call("SetUnityListener", _CachedGameObject.name);
         return true;
     }
 
@@ -37,25 +34,12 @@ public class FGWanAndroid : PlatformSDK
     {
         payCallback = callback;
         // Server id goes as "S" plus the last server id, e.g. 12 gives "S12".
-        AndroidPlugin.Call("Pay", new object[]
-        {
-            productName,
-            productId.ToString(),
-            "S" + GlobalConfigs._LastServerID,
-            num
-        });
+        AndroidPlugin.Call("Pay", productName, productId.ToString(), "S" + GlobalConfigs._LastServerID, num);
     }
 
     public override void SubmitRoleInfo(string serverId, string serverName, string roleId, string roleName, string roleLevel)
     {
-        AndroidPlugin.Call("SubmitRoleInfo", new object[]
-        {
-            serverId,
-            serverName,
-            roleId,
-            roleName,
-            roleLevel
-        });
+        AndroidPlugin.Call("SubmitRoleInfo", serverId, serverName, roleId, roleName, roleLevel);
     }
 
     public override void Logout(Action<HashParameters> callback)
@@ -116,27 +100,21 @@ public class FGWanAndroid : PlatformSDK
             string token = array[2];
             string platformAccount = array[3];
             GlobalMonoSingleton<AppManager>._Get.WriteLog("AppId:" + appId + ", PlatformAcc:" + platformAccount);
-            HashParameters parameters = HashParameters.Build(new object[]
-            {
-                "appId",
-                appId,
-                "PlatformAccount",
-                platformAccount,
-                "phone",
-                10086,
-                "token",
-                token
-            });
+            HashParameters parameters = HashParameters.Build(
+                "appId", appId,
+                "PlatformAccount", platformAccount,
+                "phone", 10086,
+                "token", token
+            );
             Debug.Log("<Platform login:>username(PlatformAccount):" + platformAccount);
             GeneralUtils.Invoke(ref loginCallback, parameters, true);
             return;
         }
         if (result.IsStringEqual("FALSE"))
         {
-            int num = array[1].ToInt();
             // Only a cancelled login gets special handling; every other code just falls through to
             // the log line below.
-            switch ((FGWAN_ERROR_CODE)num)
+            switch ((FGWAN_ERROR_CODE)array[1].ToInt())
             {
             case FGWAN_ERROR_CODE.APP_INFO_ERROR:
                 break;
@@ -155,11 +133,7 @@ public class FGWanAndroid : PlatformSDK
                 }
                 else
                 {
-                    TSingleton<CoreContext>._Get.ExitLevel(HashParameters.Build(new object[]
-                    {
-                        "state",
-                        "LAUNCH"
-                    }));
+                    TSingleton<CoreContext>._Get.ExitLevel(HashParameters.Build("state", "LAUNCH"));
                 }
                 break;
             }
@@ -178,12 +152,7 @@ public class FGWanAndroid : PlatformSDK
             return;
         }
         // Any value other than "TRUE" reports the purchase as failed.
-        bool value = param.IsStringEqual("TRUE");
-        HashParameters state = HashParameters.Build(new object[]
-        {
-            "result",
-            value
-        });
+        HashParameters state = HashParameters.Build("result", param.IsStringEqual("TRUE"));
         GeneralUtils.Invoke(ref payCallback, state, true);
     }
 
@@ -195,10 +164,9 @@ public class FGWanAndroid : PlatformSDK
             return;
         }
         // Only a successful logout invokes the callback.
-        bool flag = param.IsStringEqual("TRUE");
-        if (flag)
+        if (param.IsStringEqual("TRUE"))
         {
-            GeneralUtils.Invoke(ref logoutCallback, (HashParameters)null, true);
+            GeneralUtils.Invoke(ref logoutCallback, null, true);
         }
     }
 }
