@@ -110,8 +110,8 @@ public class GameLayerInterface : Interface {
             if (isModal) {
                 // A modal screen shows tips only for sources whose nearest GameLayerInterface
                 // parent is this screen, so widgets of screens underneath are ignored.
-                GameLayerInterface topInteface = NGUITools.FindInParents<GameLayerInterface>(tipsSource._CachedTransform);
-                if (this == topInteface) {
+                GameLayerInterface topInterface = NGUITools.FindInParents<GameLayerInterface>(tipsSource._CachedTransform);
+                if (this == topInterface) {
                     handled = _ResidesPage.ShowTips(tipsSource, go.transform);
                 }
             }

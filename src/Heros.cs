@@ -70,9 +70,9 @@ public class Heros : Dictionary<uint, HeroDataBase>
             GeneralUtils.Invoke(ref onSuccess, 0, true);
     }
 
-    public void ReplaceCharacter(uint characterUniquedId, uint newCharacterUniqueId, uint newCharacterId)
+    public void ReplaceCharacter(uint characterUniqueId, uint newCharacterUniqueId, uint newCharacterId)
     {
-        RemoveCharacter(characterUniquedId);
+        RemoveCharacter(characterUniqueId);
         // A new unique id of 0 makes this a plain removal.
         if (newCharacterUniqueId == 0)
             return;

@@ -182,11 +182,11 @@ public class UIGridEx : UIGrid
 		}
 		else
 		{
-			Vector3 orginalPos = scrollView.transform.localPosition;
+			Vector3 originalPos = scrollView.transform.localPosition;
 			Create(scrollView, totalCount);
 			Vector3 currPos = scrollView.transform.localPosition;
 			// Create resets the scroll view, so the previous offset is reapplied.
-			scrollView.MoveRelative(orginalPos - currPos); //还原位置
+			scrollView.MoveRelative(originalPos - currPos); //还原位置
 			scrollView.UpdateScrollbars(true);
 			scrollView.RestrictWithinBounds(true);
 		}
