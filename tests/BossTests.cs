@@ -39,14 +39,6 @@ public class BossTests
 
     static int Fx() => Count<ParticleInstance>("_BossArea_1") + Count<ParticleInstance>("_BossArea_2");
 
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 900 && !done(); i++)
-        {
-            Frame.Step();
-        }
-    }
-
     [Fact]
     public void BossLevelIsLostToTheBossOwnSkillsWhileTheTouchedBossEarnsPoints()
     {
@@ -79,14 +71,14 @@ public class BossTests
         // Each area's warning shows from the wide attack until it strikes: 0.5 s plus one 0.5 s step for area 1,
         // one step more for area 2.
         Assert.Equal("00", Warnings());
-        Until(() => Fx() == 2);
+        Play.Until(() => Fx() == 2);
         Frame.Run(0.9f);
         Assert.Equal("80 11", HP("Archer") + " " + Warnings());
         Frame.Run(0.2f);
         Assert.Equal("40 01", HP("Archer") + " " + Warnings());
         Frame.Run(0.5f);
         Assert.Equal("00", Warnings());
-        Until(() => !level.CanCallout());
+        Play.Until(() => !level.CanCallout());
         Frame.Step();
         Actor[] wave = GameObject.Find("EnemyRoot").GetComponentsInChildren<Actor>().Where(a => !a.IsWorldBoss()).ToArray();
         Assert.Equal(2, wave.Length);
@@ -99,7 +91,7 @@ public class BossTests
         }
         Assert.True(level.CanCallout());
         UICamera.Touch(boss.gameObject);
-        Until(Play.Shown<LevelEndInterface>);
+        Play.Until(Play.Shown<LevelEndInterface>);
         Func<string, string> end = label => GameObject.Find(label).GetComponent<UILabel>().text;
         Assert.Equal(0, HP("Archer"));
         Assert.Equal("Defeat", end("Reason"));
@@ -123,12 +115,12 @@ public class BossTests
         Frame.Run(3.1f);
         UICamera.Touch(GameObject.Find("Ship"));
         Assert.Null(GameObject.Find("Efx_AttackTarget"));
-        Until(() => Fx() == 2);
+        Play.Until(() => Fx() == 2);
         Assert.Equal(5000, HP("Ship"));
-        Until(() => !level.CanCallout());
+        Play.Until(() => !level.CanCallout());
         Frame.Step();
         Assert.Equal(60, HP("Pirate"));
-        Until(() => Count<Gimmick>("EfxRoot") > 0);
+        Play.Until(() => Count<Gimmick>("EfxRoot") > 0);
         Assert.Equal(Math.Max(0, 40 - 20 * Count<Gimmick>("EfxRoot")), HP("Archer"));
     }
 

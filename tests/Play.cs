@@ -31,6 +31,15 @@ static class Play
         return done();
     }
 
+    /// <summary>Steps frames until done, at most 900 of them (30 s of game time).</summary>
+    internal static void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 900 && !done(); i++)
+        {
+            Frame.Step();
+        }
+    }
+
     internal static bool Shown<T>() where T : Interface
     {
         return InterfaceManager.IsInterfaceShown<T>();

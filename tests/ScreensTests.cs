@@ -80,8 +80,7 @@ public class ScreensTests
         string Lose()
         {
             string shown = Enter();
-            for (int i = 0; i < 900 && !Play.Shown<LevelEndInterface>(); i++)
-                Frame.Step();
+            Play.Until(Play.Shown<LevelEndInterface>);
             end = Screen("LevelEnd");
             shown += end.Find("Reason").GetComponent<UILabel>().text;
             Touch(end, "OnReturn");
